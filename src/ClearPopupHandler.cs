@@ -222,7 +222,7 @@ public class ClearPopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 
 		ui.transform.localPosition = from;
 		DotsAnimation.DIRECTION dir = isEnter
-			? DotsAnimation.DIRECTION.RIGHT
+			? DotsAnimation.DIRECTION.RIGHT_ELASTIC
 			: DotsAnimation.DIRECTION.LEFT;
 
 		DotsAnimation.MoveTo(

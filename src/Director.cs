@@ -19,6 +19,7 @@ public class Director : MonoBehaviour {
             // reports failure.
             if (loginSuccess  || UnityEngine.Social.localUser.authenticated) {
                 LeaderBoardReporter.SyncLeaderBoard();
+                AchievementReporter.SyncAchievement();
 
                 Debug.Log("SocialInit success");
 

@@ -14,6 +14,8 @@ public static class DotsAnimation
 		DOWN,
 		LEFT,
 		RIGHT,
+		RIGHT_ELASTIC,
+		LEFT_EASEIN,
 	};
 
 	public static bool isAnimating = false;

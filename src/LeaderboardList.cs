@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using Range = UnityEngine.SocialPlatforms.Range;
 using PriveLio;
 
 public class LeaderboardList : GridContainer<ILeaderboard> {
@@ -87,7 +88,7 @@ public class LeaderboardList : GridContainer<ILeaderboard> {
 			
 			// The label is rewritten with maxRange whether or not the load succeeded.
 			board.range = new Range(1, 1);
-			board.timeScope = PriveLio.AllTime;
+			board.timeScope = TimeScope.AllTime;
 			board.LoadScores(success => {
 				count.text = string.Format(Locale.GetString("totalNplayers"), board.maxRange);
 			});

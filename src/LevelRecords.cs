@@ -43,6 +43,16 @@ public class LevelTable
 		fillRate = 0.0f;
 		list = new List<Flow>();
 	}
+
+	// special cells, each a point list "x,y x,y"
+	[XmlAttribute("bridge")]
+	public string bridge { get; set; }
+	[XmlAttribute("block")]
+	public string block { get; set; }
+	[XmlAttribute("bend")]
+	public string bend { get; set; }
+	[XmlAttribute("cross")]
+	public string cross { get; set; }
 }
 [XmlRootAttribute("item")]
 public class LevelRecord
@@ -422,6 +432,15 @@ public class PackageTable
 			return ( display != null && display.Length > 0 )? display : name;
 		}
 	}
+
+	[XmlAttribute("iapNew")]
+	public string iapNew { get; set; }
+	[XmlAttribute("packageSetId")]
+	public string packageSetId { get; set; }
+	[XmlAttribute("packageSetName")]
+	public string packageSetName { get; set; }
+	[XmlAttribute("addedVersion")]
+	public string addedVersion { get; set; }
 }
 [XmlRootAttribute("item")]
 public class PackageRecord
@@ -455,6 +474,13 @@ public class PackageRecord
 	public void dump()
 	{
 	}
+
+	[XmlAttribute("isShowObjective")]
+	public bool isShowObjective { get; set; }
+	[XmlIgnore]
+	public bool isClear { get { return clear; } set { clear = value; } }
+	[XmlIgnore]
+	public bool isPerfect { get { return perfect; } set { perfect = value; } }
 }
 [XmlRootAttribute("item")]
 public class PackageAchievementTable
@@ -481,6 +507,11 @@ public class PackageAchievementRecord
 		clear = false;
 		perfect = false;
 	}
+
+	[XmlIgnore]
+	public bool isClear { get { return clear; } set { clear = value; } }
+	[XmlIgnore]
+	public bool isPerfect { get { return perfect; } set { perfect = value; } }
 }
 [XmlRootAttribute("tables")]
 public class PackageTables
@@ -631,6 +662,10 @@ public class PackageRecords
 		
 		return achievementRecord;
 	}
+
+	// sum of the stars of every level
+	[XmlAttribute("totalStars")]
+	public int totalStars { get; set; }
 }
 
 
@@ -769,4 +804,22 @@ public class LevelContainer
 	public void dump()
 	{
 	}
+
+	// Data layer: the levels, pages and statistics as the screens read them (Data.Package.levelTables).
+	Data.Level[] _levels = null;
+	public Data.Level[] levels
+	{
+		get
+		{
+			if( _levels == null )
+			{
+				_levels = new Data.Level[tables.list.Count];
+				for( int i = 0; i < _levels.Length; i++ ) { _levels[i] = new Data.Level(this, tables.list[i]); }
+			}
+			return _levels;
+		}
+	}
+	public LevelPage[] pages { get { return tables.page.ToArray(); } }
+	public bool IsClear() { return records.IsClear(); }
+	public bool IsPerfect() { return records.IsPerfect(); }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using PriveLio;
 using PriveLio.Diagnostics;
+using Context = PriveLio.Store;
 
 /// <summary>
 /// Store screen for the current premium set: unlock button, two hint bundles, then that set's

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Data;
-using PuzzleData;
+using static PuzzleData;
 
 public class PuzzleCtrl : MonoBehaviour
 {
@@ -608,7 +608,7 @@ public class PuzzleCtrl : MonoBehaviour
 				}
 				else
 				{
-					if (cell != startCell && cell.type == Cell.Type.Normal)
+					if (cell != startCell && cell.type == Cell.eType.NORMAL)
 					{
 						return false;
 					}

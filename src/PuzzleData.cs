@@ -44,7 +44,7 @@ public class PuzzleData
 		/// that hole, and the hole is dropped from every removed cell first; index 0 clears the
 		/// whole path.
 		/// </summary>
-		public bool Trim(int index, FlowHole startHole)
+		public bool Trim(int index, FlowHole startHole = null)
 		{
 			if( 0 >= Count )
 				return false;
@@ -135,7 +135,7 @@ public class PuzzleData
 			}
 		}
 
-		public void InvalidateBackground(bool show, int index=0)
+		public void InvalidateBackground(bool show = true, int index=0)
 		{
 			if (PuzzleInfo.IsFlowLink)
 				return;
@@ -155,7 +155,7 @@ public class PuzzleData
 			}
 		} // InvalidateBackground()
 
-		public void InvalidatePath(bool show, int index=0)
+		public void InvalidatePath(bool show = true, int index=0)
 		{
 			if( null == this.startCell || null == this.startCell.flowHole ) return;
 			var startHole = this.startCell.flowHole;
@@ -183,7 +183,7 @@ public class PuzzleData
 		/// Gathers the earliest cut index per related path first, so each path is redrawn only
 		/// once, from its lowest affected cell.
 		/// </summary>
-		public void InvalidateRelativePath(bool show, int index=0)
+		public void InvalidateRelativePath(bool show = false, int index=0)
 		{
 			pathIndexMap.Clear();
 			for(var i = index; i < Count; ++i) {

@@ -230,7 +230,7 @@ public class SettingSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		}
 		else
 		{
-			Data.Package[] packages = Data.DataContainer<Data.Root>.Data.packageTables.packages;
+			Data.Package[] packages = DataContainer<Data.Root>.Data.packageTables.packages;
 			foreach(var package in packages)
 			{
 				int count = PriveLio.Wallet.GetItemCount(package.name);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using PriveLio;
+using Context = PriveLio.Store;
 
 /// <summary>
 /// Store popup that shows the current hint count and starts hint-pack purchases.

@@ -75,7 +75,7 @@ public class TutorialSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			// just go back.
 			if (DataContainer<Data.Root>.Data.options.record.isFirstLaunch)
 			{
-				Scene.ChangeTo("IntroScene", null);
+				Scene.ChangeTo("IntroScene", 0f);
 
 				DataContainer<Data.Root>.Data.options.record.isFirstLaunch = false;
 				DataContainer<Data.Root>.Data.options.SaveContext();

@@ -20,6 +20,10 @@ namespace PriveLio.Diagnostics {
             return true;
         }
 
+		public static void Log(string message) {
+			Debug.Log(message);
+		}
+
 		public static void Assert(bool condition) {
 			if (condition) return;
 			

@@ -1,0 +1,209 @@
+// The player's session: registers the scene and prefab makers, builds the boot scene, and runs one
+// command at a time (see Do). What the game logs and shows goes through Engine.output; the session adds
+// lines only for `ls` and for errors.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public class Session
+{
+	const float settle = 0.6f;
+
+	public void Start()
+	{
+		Engine.sceneLoader = Scenes.Build;
+		Engine.prefabLoader = Prefabs.Load;
+		Screen.width = 640;
+		Screen.height = 1136;
+		Engine.Load(Scenes.Boot);
+		Engine.Run(1f);
+	}
+
+	/// <summary>
+	/// Runs one command: ls, click NAME, down/drag/up NAME, back, yes, no, wait SECONDS, quit; then lets
+	/// ~0.6 s of game time pass so transitions and tweens settle.
+	/// </summary>
+	public void Do(string line)
+	{
+		line = line.Trim();
+		if (line.Length == 0 || line.StartsWith("#")) return;
+		int sp = line.IndexOf(' ');
+		string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? string.Empty : line.Substring(sp + 1).Trim();
+		float seconds;
+		switch (cmd) {
+		case "ls": List(); return;
+		case "click": if (!Click(arg)) return; break;
+		case "down": case "drag": case "up": if (!Touch(arg, cmd != "up")) return; break;
+		case "back":
+			Input.SetKey(KeyCode.Escape, true);
+			Engine.Frame();
+			Input.SetKey(KeyCode.Escape, false);
+			break;
+		case "yes": case "no":
+			if (!NativeDialog.IsOpen) { Say("No dialog is open."); return; }
+			NativeDialog.Answer(cmd == "yes");
+			break;
+		case "wait":
+			if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) { Say("wait SECONDS"); return; }
+			Engine.Run(seconds);
+			return;
+		case "quit": Engine.quit = true; return;
+		default: Say("Unknown command " + cmd + ": ls, click NAME, down NAME, drag NAME, up NAME, back, yes, no, wait SECONDS, quit"); return;
+		}
+		Engine.Run(settle);
+	}
+
+	static void Say(string text) { Engine.output(text); }
+
+	#region screens and buttons
+	/// <summary>The roots whose camera is enabled, top screen first (by camera depth; popups over overlays over the scene).</summary>
+	static List<GameObject> Screens()
+	{
+		var cams = UnityEngine.Object.FindObjectsOfType<Camera>().Where(c => c.enabled);
+		return cams.OrderByDescending(c => c.depth).ThenBy(c => Kind(Root(c)))
+			.Select(c => Root(c)).Distinct().ToList();
+	}
+
+	static GameObject Root(Camera c) { return c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject; }
+
+	static int Kind(GameObject root)
+	{
+		if (root.GetComponent<IPopupWnd>() != null) return 1;
+		if (root.GetComponent<IUIOverlay>() != null) return 2;
+		return root.GetComponent<IGameScene>() != null ? 3 : 0;
+	}
+
+	class Button
+	{
+		public string name, text;
+		public Behaviour behaviour;
+		public GameObject screen;
+	}
+
+	/// <summary>The active, enabled buttons of each screen, top screen first, named as `ls` shows them (a repeated name gets #2, #3...).</summary>
+	static List<Button> Buttons()
+	{
+		var list = new List<Button>();
+		var seen = new Dictionary<string, int>();
+		foreach (var root in Screens())
+			foreach (var b in root.GetComponentsInChildren<Behaviour>()) {
+				if (!b.enabled || !(b is tk2dButton || b is tk2dUIItem || b is UIButtonMessage)) continue;
+				string name = b.name.Replace("(Clone)", string.Empty);
+				int n;
+				seen[name] = n = seen.TryGetValue(name, out n) ? n + 1 : 1;
+				list.Add(new Button { name = n > 1 ? name + "#" + n : name, text = Describe(b.gameObject), behaviour = b, screen = root });
+			}
+		return list;
+	}
+
+	/// <summary>What a button shows: a level's number, lock and stars, a pack's name, else its first visible text.</summary>
+	static string Describe(GameObject go)
+	{
+		var stage = go.GetComponent<StageWidgetHandler>();
+		if (stage != null && stage.data != null) {
+			if (stage.data.record.locked && stage.data.num != 0) return "locked";
+			var stars = go.transform.Find("stars");
+			int filled = stars == null || !stars.gameObject.activeSelf ? 0 : stars.GetComponentsInChildren<tk2dSprite>().Count(s => s.spriteName == "icon_star_filled");
+			return (stage.data.num + 1) + new string('*', filled);
+		}
+		var named = go.transform.Find("packageName");
+		foreach (var c in (named != null ? named.gameObject : go).GetComponentsInChildren<Component>()) {
+			string text = c is tk2dTextMesh ? ((tk2dTextMesh)c).text : c is TextMesh ? ((TextMesh)c).text : c is UILabel ? ((UILabel)c).text : null;
+			var r = c.GetComponent<Renderer>();
+			if (!string.IsNullOrEmpty(text) && (r == null || r.enabled)) return text;
+		}
+		return null;
+	}
+
+	/// <summary>Taps the button of that name, or else the one showing that text.</summary>
+	bool Click(string name)
+	{
+		var buttons = Buttons();
+		var found = buttons.FirstOrDefault(b => b.name == name) ?? buttons.FirstOrDefault(b => b.text == name);
+		if (found == null) { Say("No button " + name + " on the screen (ls lists them)."); return false; }
+		var button = found.behaviour;
+		var tk = button as tk2dButton;
+		if (tk != null) tk.StartCoroutine(tk.coHandleButtonPress(-1));
+		else if (button is tk2dUIItem) ((tk2dUIItem)button).SimulateClick();
+		else button.SendMessage("OnClick");
+		return true;
+	}
+
+	/// <summary>Touches the screen at the object's place, as its screen's camera sees it, for one frame.</summary>
+	bool Touch(string name, bool pressed)
+	{
+		foreach (var root in Screens()) {
+			var go = root.name == name ? root : Prefabs.Find(root.transform, name);
+			if (go == null || !go.activeInHierarchy) continue;
+			var cam = root.GetComponentInChildren<Camera>();
+			Input.SetMouse(cam.WorldToScreenPoint(go.transform.position), pressed);
+			Engine.Frame();
+			return true;
+		}
+		Say("No object " + name + " on the screen.");
+		return false;
+	}
+	#endregion
+
+	#region ls
+	void List()
+	{
+		var sb = new StringBuilder();
+		sb.Append("scene: ").Append(Scene.CurrentSceneName());
+		var roots = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.transform.parent == null).ToList();
+		var popups = roots.Where(m => m is IPopupWnd).Select(m => m.name).ToArray();
+		var overlays = roots.Where(m => m is IUIOverlay).Select(m => m.name).ToArray();
+		if (popups.Length > 0) sb.Append("\npopups: ").Append(string.Join(" ", popups));
+		if (overlays.Length > 0) sb.Append("\noverlays: ").Append(string.Join(" ", overlays));
+		if (NativeDialog.IsOpen) sb.Append("\ndialog: ").Append(NativeDialog.title).Append(": ").Append(NativeDialog.message).Append(" (yes/no)");
+		var buttons = Buttons();
+		foreach (var screen in buttons.Select(b => b.screen).Distinct())
+			sb.Append("\nbuttons on ").Append(screen.name).Append(": ")
+				.Append(string.Join(", ", buttons.Where(b => b.screen == screen).Select(b => b.text == null ? b.name : b.name + " [" + b.text + "]")));
+		foreach (var root in Screens()) {
+			var puzzle = root.GetComponentInChildren<PuzzleCtrl>();
+			if (puzzle != null && puzzle.map != null) { Board(sb, puzzle); break; }
+		}
+		Say(sb.ToString());
+	}
+
+	/// <summary>
+	/// The board, top row first: a dot shows its flow's number in parentheses, a covered cell the numbers
+	/// of the flows drawn through it, an empty cell "." (B bridge, L bend, X cross), a block "#"; then the
+	/// moves and the covered cells.
+	/// </summary>
+	static void Board(StringBuilder sb, PuzzleCtrl puzzle)
+	{
+		int w = puzzle.width, h = puzzle.height, covered = 0, cells = 0, dummy = Data.Const.FlowColors.Length - 1;
+		var flowsOf = new Dictionary<Cell, List<int>>();
+		foreach (var hole in puzzle.parentItems.GetComponentsInChildren<FlowHole>())
+			if (hole.path != null && hole.flowIndex < dummy)
+				foreach (var cell in hole.path) {
+					if (!flowsOf.ContainsKey(cell)) flowsOf[cell] = new List<int>();
+					if (!flowsOf[cell].Contains(hole.flowIndex + 1)) flowsOf[cell].Add(hole.flowIndex + 1);
+				}
+		sb.Append("\nboard ").Append(w).Append('x').Append(h).Append(" (cells Cell_x_y, y up; (n) dot of flow n, n covered by flow n, . empty, B bridge, L bend, X cross, # block):");
+		for (int y = h - 1; y >= 0; y--) {
+			sb.Append('\n').Append(y.ToString().PadLeft(3)).Append(' ');
+			for (int x = 0; x < w; x++) {
+				var cell = puzzle.map[x, y];
+				var dots = cell.listFlowHole.Where(f => f.flowIndex < dummy).Select(f => f.flowIndex + 1).ToArray();
+				List<int> flows;
+				string token = cell.type == Cell.eType.BLOCK ? "#" : dots.Length > 0 ? "(" + string.Join(",", dots) + ")"
+					: flowsOf.TryGetValue(cell, out flows) ? string.Join("/", flows) : ".B#LX".Substring((int)cell.type, 1);
+				if (cell.type != Cell.eType.BLOCK) {
+					cells++;
+					if (cell.bg.renderer.enabled) covered++;
+				}
+				sb.Append(token.PadLeft(5));
+			}
+		}
+		sb.Append("\n    ");
+		for (int x = 0; x < w; x++) sb.Append(("x" + x).PadLeft(5));
+		sb.Append("\nmoves: ").Append(puzzle.moveCount).Append(", covered: ").Append(covered).Append('/').Append(cells);
+	}
+	#endregion
+}

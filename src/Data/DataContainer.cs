@@ -1,0 +1,20 @@
+/// <summary>
+/// Holds the one T of the game, made on first use (set Data to null to drop it).
+/// </summary>
+public class DataContainer<T> where T : class, new()
+{
+	static T data = null;
+
+	public static T Data
+	{
+		get
+		{
+			if( data == null ) { data = new T(); }
+			return data;
+		}
+		set
+		{
+			data = value;
+		}
+	}
+}

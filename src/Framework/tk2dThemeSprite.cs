@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// A sprite that shows its "_black" sprite under the black theme when the collection holds it.
+/// </summary>
+public class tk2dThemeSprite : tk2dSprite {
+	public override void Build() {
+		Change();
+		base.Build();
+	}
+
+	public void ChangTheme() {
+		spriteName = Change();
+	}
+
+	string Change() {
+		string newName = spriteName.Replace("_black", string.Empty);
+		if (ChangeThemeCtrl.currentTheme == "black"
+			&& !string.IsNullOrEmpty(newName) && Collection.GetSpriteIdByName(newName + "_black", -1) >= 0)
+			newName += "_black";
+		return newName;
+	}
+
+	protected override void UpdateMaterial() {
+		string newName = Change();
+		if (spriteName == newName) {
+			UpdateCollider();
+			return;
+		}
+		spriteName = newName;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// A text drawn white under the black theme and grey under the white one.
+/// </summary>
+public class tk2dThemeTextMesh : tk2dTextMesh {
+	public void ChangTheme() {
+		color = ChangeThemeCtrl.currentTheme == "black" ? Color.white : new Color(145 / 255f, 145 / 255f, 145 / 255f);
+	}
+}

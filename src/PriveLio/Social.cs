@@ -1,0 +1,3 @@
+// PlatformUI imports these namespaces; nothing in them is used.
+namespace PriveLio.Social.Share {
+}
