@@ -10,7 +10,7 @@ using UnityEngine;
 public static class Prefabs
 {
 	static readonly Assembly game = typeof(Director).Assembly;
-	const BindingFlags fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+	const BindingFlags members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 	// Objects named otherwise than their field: the names the code looks up or taps ("." = the object itself).
 	static readonly Dictionary<string, string> names = new Dictionary<string, string> {
@@ -128,8 +128,8 @@ public static class Prefabs
 	public static void Fill(object obj, GameObject host, Camera cam)
 	{
 		for (Type t = obj.GetType(); t != null && t.Assembly == game; t = t.BaseType)
-			foreach (var f in t.GetFields(fields)) {
-				if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+			foreach (var f in t.GetFields(members)) {
+				if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
 				string key = t.Name + "." + f.Name, name;
 				if (!names.TryGetValue(key, out name)) name = f.Name == "self" ? "." : f.Name;
 				object value = f.GetValue(obj);
@@ -139,6 +139,7 @@ public static class Prefabs
 					r.prefab = Template(f.Name);
 					f.SetValue(obj, r);
 				} else if (value is UnityEngine.Object && (UnityEngine.Object)value != null) {
+					// already made (an object several fields name)
 				} else if (ft.Name.Contains("Camera")) {
 					if (cam != null) f.SetValue(obj, Add(cam.gameObject, ft));
 				} else if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
@@ -158,7 +159,9 @@ public static class Prefabs
 					if (v != null) f.SetValue(obj, v);
 				} else if (ft.IsClass && ft.Assembly == game && ft.IsDefined(typeof(SerializableAttribute), false)) {
 					if (value == null) f.SetValue(obj, value = Activator.CreateInstance(ft, true));
-					Fill(value, Child(host, name), cam);
+					var nested = Child(host, name);
+					Fill(value, nested, cam);
+					if (nested != host && nested.transform.childCount == 0 && nested.GetComponents<Component>().Length == 1) UnityEngine.Object.DestroyImmediate(nested);
 				}
 			}
 	}
@@ -181,7 +184,7 @@ public static class Prefabs
 	public static void Buttons(Component script, GameObject root)
 	{
 		for (Type t = script.GetType(); t != null && t.Assembly == game; t = t.BaseType)
-			foreach (var m in t.GetMethods(fields)) {
+			foreach (var m in t.GetMethods(members)) {
 				var ps = m.GetParameters();
 				if (!m.Name.StartsWith("OnClick_") || ps.Length > 1 || ps.Length == 1 && ps[0].ParameterType != typeof(GameObject)) continue;
 				string x = m.Name.Substring(8);

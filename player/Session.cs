@@ -136,8 +136,9 @@ public class Session
 	bool Touch(string name, bool pressed)
 	{
 		foreach (var root in Screens()) {
-			var go = root.name == name ? root : Prefabs.Find(root.transform, name);
-			if (go == null || !go.activeInHierarchy) continue;
+			var t = root.GetComponentsInChildren<Transform>().FirstOrDefault(c => c.name.Replace("(Clone)", string.Empty) == name);
+			if (t == null) continue;
+			var go = t.gameObject;
 			var cam = root.GetComponentInChildren<Camera>();
 			Input.SetMouse(cam.WorldToScreenPoint(go.transform.position), pressed);
 			Engine.Frame();
@@ -161,7 +162,7 @@ public class Session
 		if (NativeDialog.IsOpen) sb.Append("\ndialog: ").Append(NativeDialog.title).Append(": ").Append(NativeDialog.message).Append(" (yes/no)");
 		var buttons = Buttons();
 		foreach (var screen in buttons.Select(b => b.screen).Distinct())
-			sb.Append("\nbuttons on ").Append(screen.name).Append(": ")
+			sb.Append("\nbuttons on ").Append(screen.name.Replace("(Clone)", string.Empty)).Append(": ")
 				.Append(string.Join(", ", buttons.Where(b => b.screen == screen).Select(b => b.text == null ? b.name : b.name + " [" + b.text + "]")));
 		foreach (var root in Screens()) {
 			var puzzle = root.GetComponentInChildren<PuzzleCtrl>();

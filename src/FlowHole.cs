@@ -27,7 +27,8 @@ public class FlowHole : MonoBehaviour {
 
 	/// <summary>
 	/// Places the hole on its cell. The second hole of a flow gets the first as beforeHole and the
-	/// two become each other's pair; a hole given no beforeHole stays unpaired until then.
+	/// two become each other's pair; a hole given no beforeHole stays unpaired until then. The flow
+	/// count and the dummy's number are not needed here.
 	/// </summary>
 	public void SetData(Cell cell, int flowIndex, int flowCount, FlowHole beforeHole, int dummyIndex = 0) {
 		this.cell = cell;

@@ -1,0 +1,488 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Data;
+using PriveLio;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// One short test a job of DESIGN.md: each starts where the player starts it (the Director, or a scene
+/// of the player's) and drives the game with the player's own commands.
+/// </summary>
+public class JobTests
+{
+	List<string> lines;
+	Session session;
+
+	void Start()
+	{
+		TestGame.Fresh();
+		Open();
+	}
+
+	void Restart()
+	{
+		TestGame.Restart();
+		Open();
+	}
+
+	void Open()
+	{
+		lines = TestGame.Capture();
+		session = new Session();
+		session.Start();
+	}
+
+	void Do(params string[] commands)
+	{
+		foreach (var command in commands) session.Do(command);
+	}
+
+	/// <summary>A root change to the scene, as Director makes the first one.</summary>
+	void Go(string scene)
+	{
+		Scene.ChangeTo(scene, 0f);
+		Do("wait 0.6");
+	}
+
+	void Play(string pack, int level)
+	{
+		Data.currentPackage = Data.packageTables.GetPackageByName(pack);
+		Data.currentLevel = Data.currentPackage.levelTables.levels[level];
+		Go("PuzzlePlayScene");
+	}
+
+	/// <summary>Draws every flow of the level from its first corner to its last, as a player drags it.</summary>
+	void Solve(Level level)
+	{
+		foreach (var flow in level.flows) {
+			var corners = level.ToListPoint(flow);
+			Do("down " + Cell(corners[0]));
+			foreach (var p in corners.Skip(1)) Do("drag " + Cell(p));
+			Do("up " + Cell(corners[corners.Count - 1]));
+		}
+	}
+
+	static string Cell(Point p) { return "Cell_" + p.x + "_" + p.y; }
+
+	bool Shown(string text) { return lines.Any(l => l.Contains(text)); }
+
+	static Root Data { get { return DataContainer<Root>.Data; } }
+
+	static bool Open(string root)
+	{
+		var go = GameObject.Find(root);
+		return go != null && go.activeInHierarchy;
+	}
+
+	#region 1 start
+	[Fact]
+	public void Start_FirstOpensTutorial_LaterOpensIntro_WithSavedSoundAndBannerRule()
+	{
+		Start();
+		Assert.Equal("TutorialScene", Scene.CurrentSceneName());
+		Assert.True(Shown("SocialPlatform authenticated : True"));
+		Assert.True(Shown("ReportScore : total_stars 0"));
+		Assert.True(AdMobHelper.isShown);
+
+		Data.options.record.isFirstLaunch = false;
+		Data.options.record.sfx = false;
+		Data.options.SaveContext();
+		Wallet.Gain("AdFree", 1);
+		Wallet.Save();
+		Restart();
+		Assert.Equal("IntroScene", Scene.CurrentSceneName());
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.True(Shown("Buy AdFree"));
+		Assert.False(AdMobHelper.isShown);
+	}
+	#endregion
+
+	#region 2 tutorial
+	[Fact]
+	public void Tutorial_TwoPracticeLevelsInAPopup_ThenIntro_AndTheFlagIsSaved()
+	{
+		Start();
+		Do("click Form_btn");
+		Assert.True(Open("TutorialPopup"));
+		Solve(Const.defaultLevelTable1);
+		Assert.False(Scene.IsPopupOpen());
+		Assert.True(Shown("[Form_name] Excellent!"));
+		Do("click Form_btn");
+		Solve(Const.defaultLevelTable2);
+		Do("click Form_btn");
+		Assert.Equal("IntroScene", Scene.CurrentSceneName());
+
+		TestGame.Restart();
+		Assert.False(Data.options.record.isFirstLaunch);
+	}
+	#endregion
+
+	#region 3 packs
+	[Fact]
+	public void Packs_ListFreePacksAndMorePackages_TipOnFirstVisit_APackOpensItsLevels()
+	{
+		Start();
+		Go("IntroScene");
+		Do("click btnPackages");
+		Assert.True(Open("TutorialPackagePopup"));
+		Do("click Form_ui_btn");
+		Assert.True(Shown("[packageName] Starter"));
+		Assert.True(Shown("[TextMorePackages] More Packages 1"));
+		Assert.False(Shown("[packageName] Premium 6x6"));
+
+		Do("back", "click btnPackages");
+		Assert.False(Scene.IsPopupOpen());
+		Do("click Starter");
+		Assert.Equal("LevelScene", Scene.CurrentSceneName());
+		Assert.Equal("starter", Data.currentPackage.name);
+	}
+	#endregion
+
+	#region 4 levels
+	[Fact]
+	public void Levels_ShowLockedAndOpenLevelsWithStars_OnlyAnOpenLevelStartsPlay()
+	{
+		Start();
+		var levels = Data.packageTables.GetPackageByName("starter").levelTables.levels;
+		levels[0].record.best = levels[0].flows.Length;
+		levels[1].record.locked = false;
+		Data.currentPackage = Data.packageTables.GetPackageByName("starter");
+		Go("LevelScene");
+		Do("ls");
+		Assert.True(Shown("Stage_1 [1***]"));
+		Assert.True(Shown("Stage_2 [2]"));
+		Assert.True(Shown("Stage_3 [locked]"));
+
+		Do("click Stage_3");
+		Assert.Equal("LevelScene", Scene.CurrentSceneName());
+		Do("click Stage_2");
+		Assert.Equal("PuzzlePlayScene", Scene.CurrentSceneName());
+		Assert.Equal(1, Data.currentLevel.num);
+	}
+	#endregion
+
+	#region 5 play
+	[Fact]
+	public void Play_AFullBoardClears_SavesTheBest_OpensTheNextLevel_AddsStars()
+	{
+		Start();
+		Play("starter", 0);
+		var level = Data.currentLevel;
+		Solve(level);
+		Assert.True(Open("ClearPopup"));
+		Assert.True(Shown("[title] Perfect Clear!"));
+		Assert.True(Shown("ReportScore : total_stars 3"));
+
+		Do("click btnNextLevel");
+		Assert.Equal(1, Data.currentLevel.num);
+		var puzzle = GameObject.Find("PuzzlePlayScene").GetComponentInChildren<PuzzleCtrl>();
+		Do("down Cell_0_0", "drag Cell_4_0", "up Cell_4_0");
+		Assert.Equal(1, puzzle.moveCount);
+		Do("click btnReloadLevel");
+		Assert.Equal(0, puzzle.moveCount);
+		Do("click btnPrevLevel");
+		Assert.Equal(0, Data.currentLevel.num);
+
+		TestGame.Restart();
+		var levels = Data.packageTables.GetPackageByName("starter").levelTables.levels;
+		Assert.Equal(level.flows.Length, levels[0].record.best);
+		Assert.False(levels[1].record.locked);
+		Assert.Equal(3, Data.GetTotalStars());
+	}
+
+	[Fact]
+	public void Play_JoinedButNotFull_OpensTheFillAlert_AndSavesNothing()
+	{
+		Start();
+		Play("starter", 0);
+		Do("down Cell_0_0", "drag Cell_4_0", "up Cell_4_0");
+		Do("down Cell_4_1", "drag Cell_3_1", "drag Cell_3_2", "up Cell_3_2");
+		Do("down Cell_4_2", "drag Cell_4_3", "drag Cell_2_3", "up Cell_2_3");
+		Do("down Cell_1_3", "drag Cell_1_4", "drag Cell_4_4", "up Cell_4_4");
+		Assert.True(Open("FillAlertPopup"));
+		Assert.Equal(0, Data.currentLevel.record.best);
+		Do("click btnOk");
+		Assert.False(Scene.IsPopupOpen());
+	}
+
+	[Fact]
+	public void Play_TheLastPerfectLevelOfAPack_ShowsTheObjectiveOverlay()
+	{
+		Start();
+		var levels = Data.packageTables.GetPackageByName("starter").levelTables.levels;
+		for (int i = 0; i < levels.Length - 1; i++) {
+			levels[i].record.best = levels[i].flows.Length;
+			levels[i + 1].record.locked = false;
+		}
+		Play("starter", levels.Length - 1);
+		Solve(Data.currentLevel);
+		Assert.True(Open("ObjectiveOverlay"));
+		Assert.True(Shown("[textObjective] Starter Perfect!"));
+		Assert.True(Data.currentPackage.record.isShowObjective);
+	}
+	#endregion
+
+	#region 6 hints
+	[Fact]
+	public void Hints_CountShown_AHintDrawsAFlowAndSpendsOne_NoneLeadsToTheStore()
+	{
+		Start();
+		Play("starter", 0);
+		int hints = Wallet.GetItemCount("Hint");
+		Assert.True(hints > 0);
+		Assert.True(Shown("[textHints] " + hints));
+		Do("click btnHint");
+		Assert.Equal(hints - 1, Wallet.GetItemCount("Hint"));
+		Assert.True(Shown("[textHints] " + (hints - 1)));
+		Assert.Equal(1, GameObject.Find("PuzzlePlayScene").GetComponentInChildren<PuzzleCtrl>().moveCount);
+
+		Wallet.Use("Hint", hints - 1);
+		Do("click btnHint");
+		Assert.True(NativeDialog.IsOpen);
+		Do("yes");
+		Assert.True(Open("StorePopup"));
+	}
+	#endregion
+
+	#region 7 store and more packages
+	[Fact]
+	public void Store_AndMorePackages_UnpaidPurchasesUnblockAndGiveNothing_OwnedSetsOpenTheirPacks()
+	{
+		Start();
+		Go("IntroScene");
+		Do("click btnPackages", "click Form_ui_btn", "click Form_TopMenu_store");
+		int hints = Wallet.GetItemCount("Hint");
+		Do("click Purchase_tier5");
+		Assert.True(Shown("[billing] purchase tier5: unpaid"));
+		Assert.Equal(hints, Wallet.GetItemCount("Hint"));
+		Assert.False(Scene.IsBlocked);
+		Do("click Form_ui_Close", "click More Packages 1");
+		Assert.Equal("MorePackageScene", Scene.CurrentSceneName());
+
+		Do("click scroll_items_unLockPackage_btnBuy");
+		Assert.Equal(0, Wallet.GetItemCount("morepackage1"));
+		Assert.False(Scene.IsBlocked);
+		Do("click Premium 6x6");
+		Assert.Equal("MorePackageScene", Scene.CurrentSceneName());
+		Do("back");
+		Assert.Equal("PackageScene", Scene.CurrentSceneName());
+
+		Wallet.Gain("morepackage1", 1);
+		Do("back", "click btnPackages", "click Premium 6x6");
+		Assert.Equal("LevelScene", Scene.CurrentSceneName());
+	}
+	#endregion
+
+	#region 8 time attack
+	[Fact]
+	public void TimeAttack_SizeSaved_TipOnce_ClearsCounted_ResultWithSavedBest()
+	{
+		Start();
+		Go("IntroScene");
+		Do("click btnTimeAttack");
+		Assert.True(Open("TutorialTimePopup"));
+		Do("click Form_ui_btn", "click ui_btnBoardSize", "click Form_ui_btnSizeItem_6x6");
+		Assert.True(Shown("[ui_btnBoardSize_textSize] 6x6"));
+		Do("click TimeAttack_1");
+		Assert.Equal("TimeAttackPlayScene", Scene.CurrentSceneName());
+		Solve(Data.currentTimeAttackLevel);
+		Assert.True(Shown("[textClear] 1"));
+		Do("wait 61");
+		Assert.True(Open("TimeAttackPopup"));
+		Assert.True(Shown("You cleared 1 Puzzles."));
+
+		TestGame.Restart();
+		Assert.Equal(1, Data.packageTables.record.trialPackage);
+		Assert.Equal(1, Data.currentTimeAttackPacakge.timeAttack[0].record.count);
+		Assert.False(Data.options.record.isFirstTimeAttack);
+	}
+	#endregion
+
+	#region 9 settings
+	[Fact]
+	public void Settings_SoundLabelsTheme_Restore_ResetOnlyAfterYes()
+	{
+		Start();
+		Go("IntroScene");
+		Do("click btnSetting", "click Form_btn_Sound_btnSound", "click Form_btn_Labels_btnLabel", "click Form_btn_Theme_Black");
+		Assert.Equal(0f, AudioListener.volume);
+		Do("click Form_btn_Restore");
+		Assert.False(Scene.IsBlocked);
+
+		Data.SetTotalStars(3);
+		Do("click Form_btn_Reset", "no");
+		Assert.Equal(3, Data.GetTotalStars());
+		Do("click Form_btn_Reset", "yes");
+		Assert.Equal(0, Data.GetTotalStars());
+
+		TestGame.Restart();
+		Assert.False(Data.options.record.sfx);
+		Assert.True(Data.options.record.label);
+		Assert.Equal("black", ChangeThemeCtrl.currentTheme);
+		Assert.Equal(0, Data.GetTotalStars());
+	}
+	#endregion
+
+	#region 10 about
+	[Fact]
+	public void About_TitleAndVersion_Review_Mail_HowToPlay()
+	{
+		Start();
+		Go("IntroScene");
+		Do("click btnAbout");
+		Assert.True(Shown("[Form_text_gameTitle] " + PriveLio.Context.BMPlatform.appName.EN + " v" + NativeInterface.GetBundleVersion()));
+		Do("click Form_btn_ReviewApp", "click Form_btn_MailToUs");
+		Assert.True(Shown("[review]"));
+		Assert.True(Shown("[OpenURL] mailto:"));
+		Do("click Form_btn_HowToPlay");
+		Assert.Equal("TutorialScene", Scene.CurrentSceneName());
+	}
+	#endregion
+
+	#region 11 objective
+	[Fact]
+	public void Objective_ShowsEachPacksStateAndThePerfectCount()
+	{
+		Start();
+		foreach (var level in Data.packageTables.GetPackageByName("link").levelTables.levels) level.record.best = level.flows.Length;
+		Go("IntroScene");
+		Do("click btnObjective");
+		Assert.True(Shown("[state] Perfect"));
+		Assert.True(Shown("[state] 0/5"));
+		Assert.True(Shown("[scroll_items_Title_textObjective] 1 of 6"));
+	}
+	#endregion
+
+	#region 12 leaderboards and achievements
+	[Fact]
+	public void Platform_LeaderboardShowsTheReportedStars_AchievementsTheirProgress()
+	{
+		Start();
+		Play("starter", 0);
+		Solve(Data.currentLevel);
+		Do("click btnGoLevel");
+		Go("IntroScene");
+		Do("click btnLeaderboard");
+		Assert.True(PlatformUI.Instance.IsActive());
+		Assert.True(Shown("[title] Total Stars"));
+		Assert.True(Shown("[3(UILabel)] 3"));
+		Do("click tabAchievement");
+		Assert.Contains(lines, l => l.StartsWith("[lb_message] ") && l.EndsWith(" of 16 achievements unlocked") && !l.Contains(" 0 of"));
+		Do("click btnClose");
+		Assert.False(PlatformUI.Instance.IsActive());
+	}
+	#endregion
+
+	#region 13 notice popup
+	const string Page = "<div id='popup_name' popup_name='notice'></div><div id='date' date='20140101'></div>"
+		+ "<div id='tabcnt' tabcnt='2'></div><div category='tab' tab='tab1'>News</div><div category='tab' tab='tab2'>Events</div>"
+		+ "<div id='tab1' style='display:block'>one</div><div id='tab2' style='display:none'>two</div>"
+		+ "<div category='list' list='q1'>Question</div><div id='q1' style='display:none'>Answer</div>"
+		+ "<div id='not_seen_again' value='1'></div>";
+
+	[Fact]
+	public void Notice_LoadsAndShows_TabsAndListsOpenAndClose_NotSeenAgainIsKept()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/notice";
+		listener.Stop();
+		var http = new HttpListener();
+		http.Prefixes.Add(url + "/");
+		http.Start();
+		var server = new Thread(() => {
+			try {
+				while (http.IsListening) {
+					var context = http.GetContext();
+					var body = Encoding.UTF8.GetBytes(Page);
+					context.Response.OutputStream.Write(body, 0, body.Length);
+					context.Response.Close();
+				}
+			} catch (HttpListenerException) { }
+			catch (ObjectDisposedException) { }
+		});
+		server.Start();
+		try {
+			Start();
+			Go("IntroScene");
+			PoweruiManager.OpenURL(url + "/");
+			Do("wait 0.5");
+			Assert.True(PowerUI.UI.GUINode.activeSelf);
+			var doc = PowerUI.UI.document;
+			doc.body.getElementsWithProperty("category", "tab")[1].click();
+			Assert.Equal("none", doc.getElementById("tab1").style.display);
+			Assert.Equal("block", doc.getElementById("tab2").style.display);
+			var question = doc.body.getElementsWithProperty("category", "list")[0];
+			question.click();
+			Assert.Equal("block", doc.getElementById("q1").style.display);
+			question.click();
+			Assert.Equal("none", doc.getElementById("q1").style.display);
+
+			PoweruiManager.OnClose(new PowerUI.UIEvent());
+			Assert.False(PowerUI.UI.GUINode.activeSelf);
+			Assert.Equal("20140101", PlayerPrefs.GetString("notice_not_seen_again"));
+			PoweruiManager.OpenURL(url + "/");
+			Do("wait 0.5");
+			Assert.False(PowerUI.UI.GUINode.activeSelf);
+		} finally {
+			http.Close();
+		}
+	}
+	#endregion
+
+	#region 14 back key
+	[Fact]
+	public void BackKey_ClosesThePopup_GoesBack_AsksBeforeQuittingAtTheIntro()
+	{
+		Start();
+		Go("IntroScene");
+		Do("click btnSetting", "click Form_TopMenu_store");
+		Assert.True(Open("StorePopup"));
+		Do("back");
+		Assert.False(Scene.IsPopupOpen());
+		Assert.Equal("SettingScene", Scene.CurrentSceneName());
+		Do("back");
+		Assert.Equal("IntroScene", Scene.CurrentSceneName());
+		Do("back", "no");
+		Assert.False(Engine.quit);
+		Do("back");
+		Assert.True(NativeDialog.IsOpen);
+		Do("yes");
+		Assert.True(Engine.quit);
+	}
+	#endregion
+
+	#region 15 background, coins, hints, banners
+	[Fact]
+	public void Background_BarsMove_CoinAndHintCountsFollowTheWallet_BannersShowAMessage()
+	{
+		Start();
+		Do("wait 3");
+		var moving = GameObject.Find("Main Camera").transform.Cast<Transform>().Where(t => t.name == "Bar(Clone)" && t.gameObject.activeSelf).ToList();
+		Assert.True(moving.Count >= 3);
+		var before = moving[0].position;
+		Do("wait 1");
+		Assert.NotEqual(before, moving[0].position);
+
+		Go("SettingScene");
+		Do("click Form_TopMenu_store");
+		Wallet.Gain("Coin", 5);
+		Wallet.Gain("Hint", 2);
+		Assert.True(Shown("[textMoney] x5"));
+		Assert.True(Shown("[Form_ui_message_textHints] " + Wallet.GetItemCount("Hint")));
+
+		Go("PackageScene");
+		var banner = UnityEngine.Object.FindObjectOfType<TextBannerHandler>();
+		banner.setStoreBanner();
+		Assert.True(Shown("[scroll_items_TextBannerPackage] Buy any level pack and remove Ads."));
+		banner.setPackageBanner();
+		Assert.Contains(lines.Last(), banner.packageMessages.Select(m => "[scroll_items_TextBannerPackage] " + m));
+	}
+	#endregion
+}
