@@ -59,10 +59,13 @@ public class Session
 	static void Say(string text) { Engine.output(text); }
 
 	#region screens and buttons
-	/// <summary>The roots whose camera is enabled, top screen first (by camera depth; popups over overlays over the scene).</summary>
+	/// <summary>
+	/// The roots whose camera is enabled, top screen first (by camera depth; popups over overlays over the
+	/// scene); a camera that the leaderboard panel covers with its touch-swallowing collider is left out.
+	/// </summary>
 	static List<GameObject> Screens()
 	{
-		var cams = UnityEngine.Object.FindObjectsOfType<Camera>().Where(c => c.enabled);
+		var cams = UnityEngine.Object.FindObjectsOfType<Camera>().Where(c => c.enabled && !(c.collider != null && c.collider.enabled));
 		return cams.OrderByDescending(c => c.depth).ThenBy(c => Kind(Root(c)))
 			.Select(c => Root(c)).Distinct().ToList();
 	}
@@ -99,7 +102,7 @@ public class Session
 		return list;
 	}
 
-	/// <summary>What a button shows: a level's number, lock and stars, a pack's name, else its first visible text.</summary>
+	/// <summary>What a button shows: a level's number, lock and stars, a pack's name, else its first visible text, else its sprite.</summary>
 	static string Describe(GameObject go)
 	{
 		var stage = go.GetComponent<StageWidgetHandler>();
@@ -115,7 +118,8 @@ public class Session
 			var r = c.GetComponent<Renderer>();
 			if (!string.IsNullOrEmpty(text) && (r == null || r.enabled)) return text;
 		}
-		return null;
+		var sprite = go.GetComponent<tk2dBaseSprite>();
+		return sprite != null && !string.IsNullOrEmpty(sprite.spriteName) ? sprite.spriteName : null;
 	}
 
 	/// <summary>Taps the button of that name, or else the one showing that text.</summary>

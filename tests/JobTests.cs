@@ -364,7 +364,12 @@ public class JobTests
 	public void Platform_LeaderboardShowsTheReportedStars_AchievementsTheirProgress()
 	{
 		Start();
-		Play("starter", 0);
+		var levels = Data.packageTables.GetPackageByName("starter").levelTables.levels;
+		for (int i = 0; i < levels.Length - 1; i++) {
+			levels[i].record.best = levels[i].flows.Length;
+			levels[i + 1].record.locked = false;
+		}
+		Play("starter", levels.Length - 1);
 		Solve(Data.currentLevel);
 		Do("click btnGoLevel");
 		Go("IntroScene");
@@ -373,7 +378,8 @@ public class JobTests
 		Assert.True(Shown("[title] Total Stars"));
 		Assert.True(Shown("[3(UILabel)] 3"));
 		Do("click tabAchievement");
-		Assert.Contains(lines, l => l.StartsWith("[lb_message] ") && l.EndsWith(" of 16 achievements unlocked") && !l.Contains(" 0 of"));
+		Assert.True(Shown("[lb_message] 2 of 16 achievements unlocked"));
+		Assert.True(Shown("[description] You cleared every Starter level."));
 		Do("click btnClose");
 		Assert.False(PlatformUI.Instance.IsActive());
 	}

@@ -107,7 +107,7 @@ public class PlatformTests
 
 	// Job 12's data: after sign-in the reported star totals show per time scope (an older, higher
 	// score counts only for all time) and stay after a restart; a cleared and perfect pack reports
-	// its achievements and the global one, and its record is marked once the platform confirms.
+	// its achievements, the levels of two packs the global one, and its record is marked once the platform confirms.
 	[Fact]
 	public void ReportedScoreAndPackAchievementShowOnPPrefsPlatform()
 	{
@@ -127,10 +127,13 @@ public class PlatformTests
 		Social.Active = Singleton<PPrefsSocialPlatform>.Instance;
 		Assert.Equal(12, Best(board, TimeScope.Today));
 
-		Data.Package package = DataContainer<Data.Root>.Data.packageTables.packages[0];
-		foreach (Data.Level level in package.levelTables.levels)
-			level.record.best = level.flows.Length;
-		package.SyncStatistics();
+		Data.Package[] packages = DataContainer<Data.Root>.Data.packageTables.packages;
+		Data.Package package = packages[0];
+		foreach (Data.Package p in new[] { package, packages[1] }) {
+			foreach (Data.Level level in p.levelTables.levels)
+				level.record.best = level.flows.Length;
+			p.SyncStatistics();
+		}
 		var completed = new List<string>();
 		Social.LoadAchievements(list => { foreach (var a in list) if (a.completed) completed.Add(a.id); });
 		Assert.Contains(package.clear, completed);
