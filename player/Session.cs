@@ -122,11 +122,17 @@ public class Session
 		return sprite != null && !string.IsNullOrEmpty(sprite.spriteName) ? sprite.spriteName : null;
 	}
 
+	/// <summary>The button of that name as `ls` shows it, or else the one showing that text.</summary>
+	static Button FindButton(string name)
+	{
+		var buttons = Buttons();
+		return buttons.FirstOrDefault(b => b.name == name) ?? buttons.FirstOrDefault(b => b.text == name);
+	}
+
 	/// <summary>Taps the button of that name, or else the one showing that text.</summary>
 	bool Click(string name)
 	{
-		var buttons = Buttons();
-		var found = buttons.FirstOrDefault(b => b.name == name) ?? buttons.FirstOrDefault(b => b.text == name);
+		var found = FindButton(name);
 		if (found == null) { Say("No button " + name + " on the screen (ls lists them)."); return false; }
 		var button = found.behaviour;
 		var tk = button as tk2dButton;
@@ -136,20 +142,24 @@ public class Session
 		return true;
 	}
 
-	/// <summary>Touches the screen at the object's place, as its screen's camera sees it, for one frame.</summary>
+	/// <summary>
+	/// Touches the screen for one frame at the place of the object NAME (a button as `ls` names it, else
+	/// any object of that name), as its screen's camera sees it.
+	/// </summary>
 	bool Touch(string name, bool pressed)
 	{
+		var button = FindButton(name);
+		var screen = button != null ? button.screen : null;
+		var t = button != null ? button.behaviour.transform : null;
 		foreach (var root in Screens()) {
-			var t = root.GetComponentsInChildren<Transform>().FirstOrDefault(c => c.name.Replace("(Clone)", string.Empty) == name);
-			if (t == null) continue;
-			var go = t.gameObject;
-			var cam = root.GetComponentInChildren<Camera>();
-			Input.SetMouse(cam.WorldToScreenPoint(go.transform.position), pressed);
-			Engine.Frame();
-			return true;
+			if (t != null) break;
+			t = root.GetComponentsInChildren<Transform>().FirstOrDefault(c => c.name.Replace("(Clone)", string.Empty) == name);
+			screen = root;
 		}
-		Say("No object " + name + " on the screen.");
-		return false;
+		if (t == null) { Say("No object " + name + " on the screen."); return false; }
+		Input.SetMouse(screen.GetComponentInChildren<Camera>().WorldToScreenPoint(t.position), pressed);
+		Engine.Frame();
+		return true;
 	}
 	#endregion
 

@@ -138,6 +138,8 @@ public class JobTests
 
 		Do("back", "click btnPackages");
 		Assert.False(Scene.IsPopupOpen());
+		Do("down Bonus", "drag Link", "up Link");
+		Assert.Equal(1, Data.packageTables.record.page);
 		Do("click Starter");
 		Assert.Equal("LevelScene", Scene.CurrentSceneName());
 		Assert.Equal("starter", Data.currentPackage.name);
@@ -164,6 +166,12 @@ public class JobTests
 		Do("click Stage_2");
 		Assert.Equal("PuzzlePlayScene", Scene.CurrentSceneName());
 		Assert.Equal(1, Data.currentLevel.num);
+
+		Data.currentPackage = Data.packageTables.GetPackageByName("bonus");
+		Go("LevelScene");
+		Do("click btnNextPage", "ls");
+		Assert.True(Shown("Stage_31 ["));
+		Assert.Equal(1, Data.currentPackage.record.page);
 	}
 	#endregion
 
@@ -355,7 +363,7 @@ public class JobTests
 		Do("click btnObjective");
 		Assert.True(Shown("[state] Perfect"));
 		Assert.True(Shown("[state] 0/5"));
-		Assert.True(Shown("[scroll_items_Title_textObjective] 1 of 6"));
+		Assert.True(Shown("[scroll_items_Title_textObjective] 1 of 7"));
 	}
 	#endregion
 

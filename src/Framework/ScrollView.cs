@@ -112,6 +112,9 @@ public class ScrollView : MonoBehaviour {
 		if (!pressed)
 			return;
 		pressed = false;
+		// A tap leaves the list where it rests.
+		if (!dragging)
+			return;
 		SetScrollIndex(GetScrollIndex(), snapTime);
 	}
 

@@ -1,6 +1,7 @@
-// Stand-in for 2D Toolkit (tk2dButton): a click raises ButtonDownEvent and ButtonUpEvent and sends
-// messageName to targetObject with the button's GameObject. No physics: HitTest checks the buttons'
-// boxes (the BoxCollider, else the object's lossyScale as a 1x1 box).
+// Stand-in for 2D Toolkit (tk2dButton): a click raises ButtonDownEvent and ButtonUpEvent (once a
+// touch that is down is released) and sends messageName to targetObject with the button's GameObject.
+// No physics: HitTest checks the buttons' boxes (the BoxCollider, else the object's lossyScale as a
+// 1x1 box).
 using System.Collections;
 using UnityEngine;
 
@@ -17,6 +18,8 @@ public class tk2dButton : MonoBehaviour {
 	public IEnumerator coHandleButtonPress(int fingerId) {
 		if (!enabled || !gameObject.activeInHierarchy) yield break;
 		if (ButtonDownEvent != null) ButtonDownEvent(this);
+		// A press that a touch started lasts until the touch is released.
+		while (Input.GetMouseButton(0)) yield return null;
 		if (ButtonUpEvent != null) ButtonUpEvent(this);
 		if (targetObject != null && !string.IsNullOrEmpty(messageName)) {
 			targetObject.SendMessage(messageName, gameObject);
