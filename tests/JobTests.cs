@@ -70,6 +70,18 @@ public class JobTests
 
 	static string Cell(Point p) { return "Cell_" + p.x + "_" + p.y; }
 
+	/// <summary>With every other level of the pack perfect, plays its last level to its clear.</summary>
+	void SolveTheLastLevelOfAPerfectPack(string pack)
+	{
+		var levels = Data.packageTables.GetPackageByName(pack).levelTables.levels;
+		for (int i = 0; i < levels.Length - 1; i++) {
+			levels[i].record.best = levels[i].flows.Length;
+			levels[i + 1].record.locked = false;
+		}
+		Play(pack, levels.Length - 1);
+		Solve(Data.currentLevel);
+	}
+
 	bool Shown(string text) { return lines.Any(l => l.Contains(text)); }
 
 	static Root Data { get { return DataContainer<Root>.Data; } }
@@ -223,13 +235,7 @@ public class JobTests
 	public void Play_TheLastPerfectLevelOfAPack_ShowsTheObjectiveOverlay()
 	{
 		Start();
-		var levels = Data.packageTables.GetPackageByName("starter").levelTables.levels;
-		for (int i = 0; i < levels.Length - 1; i++) {
-			levels[i].record.best = levels[i].flows.Length;
-			levels[i + 1].record.locked = false;
-		}
-		Play("starter", levels.Length - 1);
-		Solve(Data.currentLevel);
+		SolveTheLastLevelOfAPerfectPack("starter");
 		Assert.True(Open("ObjectiveOverlay"));
 		Assert.True(Shown("[textObjective] Starter Perfect!"));
 		Assert.True(Data.currentPackage.record.isShowObjective);
@@ -372,13 +378,7 @@ public class JobTests
 	public void Platform_LeaderboardShowsTheReportedStars_AchievementsTheirProgress()
 	{
 		Start();
-		var levels = Data.packageTables.GetPackageByName("starter").levelTables.levels;
-		for (int i = 0; i < levels.Length - 1; i++) {
-			levels[i].record.best = levels[i].flows.Length;
-			levels[i + 1].record.locked = false;
-		}
-		Play("starter", levels.Length - 1);
-		Solve(Data.currentLevel);
+		SolveTheLastLevelOfAPerfectPack("starter");
 		Do("click btnGoLevel");
 		Go("IntroScene");
 		Do("click btnLeaderboard");
