@@ -14,10 +14,16 @@ using Xunit;
 /// One short test a job of DESIGN.md: each starts where the player starts it (the Director, or a scene
 /// of the player's) and drives the game with the player's own commands.
 /// </summary>
-public class JobTests
+public class JobTests : IDisposable
 {
 	List<string> lines;
 	Session session;
+
+	/// <summary>No job may end with an exception thrown in the game's callbacks.</summary>
+	public void Dispose()
+	{
+		Assert.Empty(Engine.exceptions);
+	}
 
 	void Start()
 	{
@@ -390,6 +396,9 @@ public class JobTests
 		Assert.True(Shown("[description] You cleared every Starter level."));
 		Do("click btnClose");
 		Assert.False(PlatformUI.Instance.IsActive());
+		Do("click btnAchievement");
+		Assert.True(PlatformUI.Instance.IsActive());
+		Assert.True(Shown("[title] Achievements"));
 	}
 	#endregion
 
