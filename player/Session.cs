@@ -213,7 +213,7 @@ public class Session
 					cells++;
 					if (cell.bg.renderer.enabled) covered++;
 				}
-				sb.Append(token.PadLeft(5));
+				sb.Append(" ").Append(token.PadLeft(4));
 			}
 		}
 		sb.Append("\n    ");

@@ -14,6 +14,7 @@ public static class DotsAnimation
 		DOWN,
 		LEFT,
 		RIGHT,
+		// A popup that starts to the right comes in (moving left), and leaves to the left.
 		RIGHT_ELASTIC,
 		LEFT_EASEIN,
 	};
