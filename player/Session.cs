@@ -178,16 +178,17 @@ public class Session
 		foreach (var screen in buttons.Select(b => b.screen).Distinct())
 			sb.Append("\nbuttons on ").Append(screen.name.Replace("(Clone)", string.Empty)).Append(": ")
 				.Append(string.Join(", ", buttons.Where(b => b.screen == screen).Select(b => b.text == null ? b.name : b.name + " [" + b.text + "]")));
-		foreach (var root in Screens()) {
-			var puzzle = root.GetComponentInChildren<PuzzleCtrl>();
-			if (puzzle != null && puzzle.map != null) { Board(sb, puzzle); break; }
-		}
+		// The board of the top screen that has one, or else the one a popup covers.
+		var puzzle = Screens().Select(root => root.GetComponentInChildren<PuzzleCtrl>()).FirstOrDefault(p => p != null && p.map != null)
+			?? UnityEngine.Object.FindObjectsOfType<PuzzleCtrl>().FirstOrDefault(p => p.map != null);
+		if (puzzle != null) Board(sb, puzzle);
 		Say(sb.ToString());
 	}
 
 	/// <summary>
 	/// The board, top row first: a dot shows its flow's number in parentheses, a covered cell the numbers
-	/// of the flows drawn through it, an empty cell "." (B bridge, L bend, X cross), a block "#"; then the
+	/// of the flows drawn through it, an empty cell "." ("!" when the fill alert marks it; B bridge, L bend,
+	/// X cross), a block "#"; then the
 	/// moves and the covered cells.
 	/// </summary>
 	static void Board(StringBuilder sb, PuzzleCtrl puzzle)
@@ -200,7 +201,7 @@ public class Session
 					if (!flowsOf.ContainsKey(cell)) flowsOf[cell] = new List<int>();
 					if (!flowsOf[cell].Contains(hole.flowIndex + 1)) flowsOf[cell].Add(hole.flowIndex + 1);
 				}
-		sb.Append("\nboard ").Append(w).Append('x').Append(h).Append(" (cells Cell_x_y, y up; (n) dot of flow n, n covered by flow n, . empty, B bridge, L bend, X cross, # block):");
+		sb.Append("\nboard ").Append(w).Append('x').Append(h).Append(" (cells Cell_x_y, y up; (n) dot of flow n, n covered by flow n, . empty, ! empty and marked, B bridge, L bend, X cross, # block):");
 		for (int y = h - 1; y >= 0; y--) {
 			sb.Append('\n').Append(y.ToString().PadLeft(3)).Append(' ');
 			for (int x = 0; x < w; x++) {
@@ -208,7 +209,8 @@ public class Session
 				var dots = cell.listFlowHole.Where(f => f.flowIndex < dummy).Select(f => f.flowIndex + 1).ToArray();
 				List<int> flows;
 				string token = cell.type == Cell.eType.BLOCK ? "#" : dots.Length > 0 ? "(" + string.Join(",", dots) + ")"
-					: flowsOf.TryGetValue(cell, out flows) ? string.Join("/", flows) : ".B#LX".Substring((int)cell.type, 1);
+					: flowsOf.TryGetValue(cell, out flows) ? string.Join("/", flows)
+					: cell.notFilledBg.gameObject.activeSelf ? "!" : ".B#LX".Substring((int)cell.type, 1);
 				if (cell.type != Cell.eType.BLOCK) {
 					cells++;
 					if (cell.bg.renderer.enabled) covered++;
