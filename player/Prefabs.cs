@@ -81,7 +81,10 @@ public static class Prefabs
 	static GameObject MakeCell(Cell.eType type)
 	{
 		var go = Script(typeof(Cell), "Cell");
-		go.GetComponent<Cell>().type = type;
+		var cell = go.GetComponent<Cell>();
+		cell.type = type;
+		// The not-filled mark shows only while the fill alert blinks it.
+		cell.notFilledBg.gameObject.SetActive(false);
 		return go;
 	}
 
