@@ -223,18 +223,23 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Play_JoinedButNotFull_OpensTheFillAlert_AndSavesNothing()
+	public void Play_JoinedButNotFull_OpensTheFillAlert_MarksTheEmptyCells_AndSavesNothing()
 	{
 		Start();
 		Play("starter", 0);
+		var puzzle = GameObject.Find("PuzzlePlayScene").GetComponentInChildren<PuzzleCtrl>();
+		Func<bool> marked = () => puzzle.GetNotFilledCells().Any(c => c.notFilledBg.gameObject.activeSelf);
 		Do("down Cell_0_0", "drag Cell_4_0", "up Cell_4_0");
 		Do("down Cell_4_1", "drag Cell_3_1", "drag Cell_3_2", "up Cell_3_2");
 		Do("down Cell_4_2", "drag Cell_4_3", "drag Cell_2_3", "up Cell_2_3");
+		Assert.False(marked());
 		Do("down Cell_1_3", "drag Cell_1_4", "drag Cell_4_4", "up Cell_4_4");
 		Assert.True(Open("FillAlertPopup"));
+		Assert.True(marked());
 		Assert.Equal(0, Data.currentLevel.record.best);
 		Do("click btnOk");
 		Assert.False(Scene.IsPopupOpen());
+		Assert.False(marked());
 	}
 
 	[Fact]
