@@ -191,8 +191,8 @@ public static class Prefabs
 				var ps = m.GetParameters();
 				if (!m.Name.StartsWith("OnClick_") || ps.Length > 1 || ps.Length == 1 && ps[0].ParameterType != typeof(GameObject)) continue;
 				string x = m.Name.Substring(8);
-				var go = x == "Self" ? script.gameObject : Find(root.transform, x);
-				Button(go ?? Child(root, x), script.gameObject, m.Name, uiItems.Contains(t.Name + "." + x));
+				var found = x == "Self" ? script.transform : Scene.FindInChildren(root, x);
+				Button(found != null ? found.gameObject : Child(root, x), script.gameObject, m.Name, uiItems.Contains(t.Name + "." + x));
 			}
 	}
 
@@ -207,17 +207,6 @@ public static class Prefabs
 			button.targetObject = target;
 			button.messageName = message;
 		}
-	}
-
-	/// <summary>The first descendant with that name (depth first), or null.</summary>
-	public static GameObject Find(Transform t, string name)
-	{
-		foreach (Transform c in t) {
-			if (c.name == name) return c.gameObject;
-			var found = Find(c, name);
-			if (found != null) return found;
-		}
-		return null;
 	}
 
 	// The platform's list: "grid" (a vertical UIGrid) framed by "inner" and "outer".

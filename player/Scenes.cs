@@ -43,10 +43,8 @@ public static class Scenes
 		Prefabs.Setup(main.AddComponent<BGHandler>(), main, cam);
 		var director = new GameObject("Director");
 		director.AddComponent<Director>();
-		var clips = new List<AudioClip>();
-		for (int i = 1; i <= 8; i++) clips.Add(new AudioClip("sfx-connect" + i));
-		foreach (var name in new[] { "sfx1-clear2", "sfx2-btn-back", "sfx3-btn-next", "sfx4-link", "sfx5-alert1" }) clips.Add(new AudioClip(name));
-		director.AddComponent<SoundManager>().clips = clips.ToArray();
+		// No clips: SoundManager makes the blank placeholders the game asks for.
+		director.AddComponent<SoundManager>();
 	}
 
 	/// <summary>What a script reaches besides its fields and OnClick_ buttons.</summary>

@@ -62,11 +62,8 @@ public static class TestGame
 		var current = f.GetValue(null);
 		bool collection = value is ICollection && !f.FieldType.IsArray;
 		if (f.IsInitOnly) {
-			if (current is Array) return;
-			if (current is IList) ((IList)current).Clear();
-			else if (current is IDictionary) ((IDictionary)current).Clear();
-			else if (current != null && current.GetType().GetMethod("Clear", Type.EmptyTypes) != null && collection)
-				current.GetType().GetMethod("Clear", Type.EmptyTypes).Invoke(current, null);
+			// A readonly collection is emptied in place.
+			if (collection) current.GetType().GetMethod("Clear", Type.EmptyTypes).Invoke(current, null);
 			return;
 		}
 		f.SetValue(null, collection ? Activator.CreateInstance(value.GetType()) : value);
