@@ -194,26 +194,22 @@ public class Session
 	static void Board(StringBuilder sb, PuzzleCtrl puzzle)
 	{
 		int w = puzzle.width, h = puzzle.height, covered = 0, cells = 0, dummy = Data.Const.FlowColors.Length - 1;
-		var flowsOf = new Dictionary<Cell, List<int>>();
-		foreach (var hole in puzzle.parentItems.GetComponentsInChildren<FlowHole>())
-			if (hole.path != null && hole.flowIndex < dummy)
-				foreach (var cell in hole.path) {
-					if (!flowsOf.ContainsKey(cell)) flowsOf[cell] = new List<int>();
-					if (!flowsOf[cell].Contains(hole.flowIndex + 1)) flowsOf[cell].Add(hole.flowIndex + 1);
-				}
 		sb.Append("\nboard ").Append(w).Append('x').Append(h).Append(" (cells Cell_x_y, y up; (n) dot of flow n, n covered by flow n, . empty, ! empty and marked, B bridge, L bend, X cross, # block):");
 		for (int y = h - 1; y >= 0; y--) {
 			sb.Append('\n').Append(y.ToString().PadLeft(3)).Append(' ');
 			for (int x = 0; x < w; x++) {
 				var cell = puzzle.map[x, y];
 				var dots = cell.listFlowHole.Where(f => f.flowIndex < dummy).Select(f => f.flowIndex + 1).ToArray();
-				List<int> flows;
+				// The flows whose paths run through the cell, as the game keeps them; a line from a shared
+				// dot that joins no pair yet belongs to its dot's flows.
+				var flows = cell.listStartHole.SelectMany(f => f.flowIndex < dummy ? new[] { f } : f.cell.listFlowHole.Where(d => d.flowIndex < dummy))
+					.Select(f => f.flowIndex + 1).Distinct().OrderBy(n => n).ToArray();
 				string token = cell.type == Cell.eType.BLOCK ? "#" : dots.Length > 0 ? "(" + string.Join(",", dots) + ")"
-					: flowsOf.TryGetValue(cell, out flows) ? string.Join("/", flows)
+					: flows.Length > 0 ? string.Join("/", flows)
 					: cell.notFilledBg.gameObject.activeSelf ? "!" : ".B#LX".Substring((int)cell.type, 1);
 				if (cell.type != Cell.eType.BLOCK) {
 					cells++;
-					if (cell.bg.renderer.enabled) covered++;
+					if (!cell.IsNotFilledCell()) covered++;
 				}
 				sb.Append(" ").Append(token.PadLeft(4));
 			}

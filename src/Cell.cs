@@ -266,6 +266,12 @@ public class Cell : MonoBehaviour {
             return false;
         }
 
+        // Link mode shows no backgrounds; a cell is filled when a path runs through it.
+        if(PuzzleInfo.IsFlowLink)
+        {
+            return listStartHole.Count <= 0;
+        }
+
         if(false == bg.renderer.enabled)
         {
             return true;

@@ -84,6 +84,10 @@ public class Director : MonoBehaviour {
 		if(Scene.IsBlocked)
 			return;
 
+		// The leaderboard/achievement panel closes first, through its own close path.
+		if(PlatformUI.IsUIActive() && PlatformUI.Close())
+			return;
+
 		// 최상위 팝업이 있는 경우
 		if(Scene.IsPopupOpen())
 		{

@@ -2,8 +2,8 @@ using UnityEngine;
 using Data;
 
 /// <summary>
-/// Shown over the play screen the first time a pack becomes perfect: it names the pack and closes
-/// itself on its button or after 3 seconds.
+/// Shown over the clear popup the first time a pack becomes perfect: it names the pack and closes
+/// on its button.
 /// </summary>
 public class ObjectiveOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 {
@@ -24,7 +24,6 @@ public class ObjectiveOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 	public void OnLeaveUIOveray()
 	{
 		PuzzlePlaySceneHandler.objectiveCallback -= OnObjective;
-		CancelInvoke("Close");
 	}
 	#endregion
 
@@ -32,7 +31,6 @@ public class ObjectiveOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 	{
 		textObjective.text = package.display + " Perfect!";
 		textObjective.Commit();
-		Invoke("Close", 3f);
 	}
 
 	void OnClick_btnClose()

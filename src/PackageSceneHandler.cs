@@ -122,7 +122,7 @@ public class PackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			midx++;
 		}
 		
-		scrollView.SetScrollIndex(0,0);
+		scrollView.SetScrollIndex(DataContainer<Root>.Data.packageTables.record.page,0);
 	}
 	
 	

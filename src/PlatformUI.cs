@@ -257,6 +257,7 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
                 // draws it.
                 _instance.transform.position = new Vector3 (10000, 10000, 0);
                 _instance.transform.parent = PriveLio.Platform.Holder.transform;
+                _platformUIactivated = true;
             }
             return _instance;
         }

@@ -15,6 +15,12 @@ public class TextBannerHandler : MonoBehaviour
 	void Start () 
 	{
 		Load();
+		if (BannerType == "package")
+			setPackageBanner();
+		else if (BannerType == "store")
+			setStoreBanner();
+		else if (BannerType == "hint")
+			setHintBanner();
 	}
 	
 	// Update is called once per frame

@@ -29,6 +29,7 @@ public class TutorialSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 	public void OnEnterScene(object param)
 	{
+		page = 0;
 	}
 
 	public void OnLeaveScene()

@@ -158,6 +158,12 @@ public class JobTests : IDisposable
 		Assert.False(Scene.IsPopupOpen());
 		Do("down Bonus", "drag Link", "up Link");
 		Assert.Equal(1, Data.packageTables.record.page);
+		Do("back", "click btnPackages");
+		Assert.Equal(1, UnityEngine.Object.FindObjectOfType<PackageSceneHandler>().scrollView.GetScrollIndex());
+		Restart();
+		Go("IntroScene");
+		Do("click btnPackages");
+		Assert.Equal(1, UnityEngine.Object.FindObjectOfType<PackageSceneHandler>().scrollView.GetScrollIndex());
 		Do("click Starter");
 		Assert.Equal("LevelScene", Scene.CurrentSceneName());
 		Assert.Equal("starter", Data.currentPackage.name);
@@ -240,6 +246,21 @@ public class JobTests : IDisposable
 		Do("click btnOk");
 		Assert.False(Scene.IsPopupOpen());
 		Assert.False(marked());
+
+		// In link mode too only the empty cells are marked, and ls counts the cells on paths.
+		Play("link", 0);
+		puzzle = GameObject.Find("PuzzlePlayScene").GetComponentInChildren<PuzzleCtrl>();
+		Do("down Cell_0_0", "drag Cell_3_0", "drag Cell_3_1", "drag Cell_0_1", "drag Cell_0_2", "drag Cell_3_2",
+			"drag Cell_4_2", "drag Cell_4_3", "drag Cell_0_3", "drag Cell_0_4", "drag Cell_4_4", "up Cell_4_4", "ls");
+		Assert.True(Open("FillAlertPopup"));
+		Assert.Equal(2, puzzle.map.Cast<Cell>().Count(c => c.notFilledBg.gameObject.activeSelf));
+		Assert.True(Shown("covered: 23/25"));
+
+		// ls numbers a line from a shared dot that joins no pair yet with its dot's flows.
+		Do("click btnOk");
+		Play("special", 4);
+		Do("down Cell_2_2", "drag Cell_2_0", "up Cell_2_0", "ls");
+		Assert.True(Shown(" 1/2/3 "));
 	}
 
 	[Fact]
@@ -250,6 +271,11 @@ public class JobTests : IDisposable
 		Assert.True(Open("ObjectiveOverlay"));
 		Assert.True(Shown("[textObjective] Starter Perfect!"));
 		Assert.True(Data.currentPackage.record.isShowObjective);
+		Do("wait 3", "ls");
+		Assert.True(Shown("buttons on ObjectiveOverlay: btnClose"));
+		Do("click btnClose", "ls");
+		Assert.False(Open("ObjectiveOverlay"));
+		Assert.True(Shown("buttons on ClearPopup:"));
 	}
 	#endregion
 
@@ -335,8 +361,14 @@ public class JobTests : IDisposable
 	{
 		Start();
 		Go("IntroScene");
-		Do("click btnSetting", "click Form_btn_Sound_btnSound", "click Form_btn_Labels_btnLabel", "click Form_btn_Theme_Black");
+		Do("click btnSetting");
+		Assert.True(Shown("[sound] sfx3-btn-next"));
+		Assert.All(UnityEngine.Object.FindObjectsOfType<tk2dThemeTextMesh>(), t => Assert.Equal(new Color(145 / 255f, 145 / 255f, 145 / 255f), t.color));
+		Do("click Form_btn_Sound_btnSound");
+		lines.Clear();
+		Do("click Form_btn_Labels_btnLabel", "click Form_btn_Theme_Black");
 		Assert.Equal(0f, AudioListener.volume);
+		Assert.DoesNotContain(lines, l => l.StartsWith("[sound]"));
 		Do("click Form_btn_Restore");
 		Assert.False(Scene.IsBlocked);
 
@@ -367,6 +399,11 @@ public class JobTests : IDisposable
 		Assert.True(Shown("[OpenURL] mailto:"));
 		Do("click Form_btn_HowToPlay");
 		Assert.Equal("TutorialScene", Scene.CurrentSceneName());
+		Do("click Form_btn", "back", "back", "click Form_btn_HowToPlay");
+		lines.Clear();
+		Do("click Form_btn");
+		Assert.True(Shown("[Form_name] Excellent!"));
+		Assert.False(Shown("[Form_name] Perfect!"));
 	}
 	#endregion
 
@@ -390,7 +427,7 @@ public class JobTests : IDisposable
 	{
 		Start();
 		SolveTheLastLevelOfAPerfectPack("starter");
-		Do("click btnGoLevel");
+		Do("click btnClose", "click btnGoLevel");
 		Go("IntroScene");
 		Do("click btnLeaderboard");
 		Assert.True(PlatformUI.Instance.IsActive());
@@ -404,6 +441,9 @@ public class JobTests : IDisposable
 		Do("click btnAchievement");
 		Assert.True(PlatformUI.Instance.IsActive());
 		Assert.True(Shown("[title] Achievements"));
+		Do("back");
+		Assert.False(PlatformUI.Instance.IsActive());
+		Assert.False(NativeDialog.IsOpen);
 	}
 	#endregion
 
@@ -505,12 +545,13 @@ public class JobTests : IDisposable
 		Assert.True(Shown("[textMoney] x5"));
 		Assert.True(Shown("[Form_ui_message_textHints] " + Wallet.GetItemCount("Hint")));
 
+		Do("click Form_ui_Close");
 		Go("PackageScene");
 		var banner = UnityEngine.Object.FindObjectOfType<TextBannerHandler>();
-		banner.setStoreBanner();
-		Assert.True(Shown("[scroll_items_TextBannerPackage] Buy any level pack and remove Ads."));
-		banner.setPackageBanner();
-		Assert.Contains(lines.Last(), banner.packageMessages.Select(m => "[scroll_items_TextBannerPackage] " + m));
+		Assert.Contains(lines, l => banner.packageMessages.Any(m => l == "[scroll_items_TextBannerPackage] " + m));
+		Assert.True(banner.imgCheck.transform.localPosition.x < 0);
+		Do("click Form_ui_btn", "click More Packages 1");
+		Assert.True(Shown("[scroll_items_TextBannerStore] Buy any level pack and remove Ads."));
 	}
 	#endregion
 }

@@ -18,6 +18,7 @@ public static class Scene {
 		public List<Entry> popups = new List<Entry>();
 		public List<Entry> waiting = new List<Entry>();
 		public Dictionary<string, GameObject> overlays = new Dictionary<string, GameObject>();
+		public List<GameObject> overPopups = new List<GameObject>();
 		public List<Camera> blocked = new List<Camera>();
 		public int locks;
 		public bool busy;
@@ -180,6 +181,8 @@ public static class Scene {
 		S.popups.RemoveAt(S.popups.Count - 1);
 		Handler<IPopupWnd>(popup.root).OnLeavePopup();
 		popup.root.SetActive(false);
+		if (S.popups.Count == 0)
+			S.overPopups.Clear();
 		Refresh();
 		if (popup.onClose != null)
 			popup.onClose(null);
@@ -214,6 +217,8 @@ public static class Scene {
 	public static void ShowOverlay(string overlayName, object param) {
 		GameObject root = Load(overlayName);
 		S.overlays[overlayName] = root;
+		if (S.popups.Count > 0)
+			S.overPopups.Add(root);
 		Refresh();
 		IUIOverlay handler = Handler<IUIOverlay>(root);
 		handler.DoDataExchange();
@@ -225,6 +230,7 @@ public static class Scene {
 		if (!S.overlays.TryGetValue(overlayName, out root))
 			return;
 		S.overlays.Remove(overlayName);
+		S.overPopups.Remove(root);
 		if (root == null)
 			return;
 		Handler<IUIOverlay>(root).OnLeaveUIOveray();
@@ -350,11 +356,13 @@ public static class Scene {
 	}
 
 	/// <summary>
-	/// With a popup open only the top popup's camera is on, else the scene's and the overlays';
-	/// none during a scene change, and never a blocked one.
+	/// With a popup open only the top popup's camera is on (or that of the last overlay opened over
+	/// the popups, until it or the last popup closes), else the scene's and the overlays'; none
+	/// during a scene change, and never a blocked one.
 	/// </summary>
 	static void Refresh() {
-		GameObject top = S.popups.Count > 0 ? S.popups[S.popups.Count - 1].root : null;
+		GameObject top = S.overPopups.Count > 0 ? S.overPopups[S.overPopups.Count - 1]
+			: S.popups.Count > 0 ? S.popups[S.popups.Count - 1].root : null;
 		foreach (GameObject root in S.roots.Values) {
 			if (root == null || !root.activeSelf)
 				continue;

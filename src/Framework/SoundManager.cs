@@ -8,6 +8,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 	const int connectClips = 8;
 
 	public AudioClip[] clips = new AudioClip[0];
+	public AudioSource source;
 
 	Dictionary<string, AudioClip> placeholders = new Dictionary<string, AudioClip>();
 
@@ -18,6 +19,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 			for (int i = 0; i < connectClips; i++)
 				clips[i] = new AudioClip("sfx-connect" + (i + 1));
 		}
+		source = gameObject.AddComponent<AudioSource>();
 		base.Awake();
 	}
 

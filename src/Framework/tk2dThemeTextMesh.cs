@@ -4,6 +4,10 @@ using UnityEngine;
 /// A text drawn white under the black theme and grey under the white one.
 /// </summary>
 public class tk2dThemeTextMesh : tk2dTextMesh {
+	void Awake() {
+		ChangTheme();
+	}
+
 	public void ChangTheme() {
 		color = ChangeThemeCtrl.currentTheme == "black" ? Color.white : new Color(145 / 255f, 145 / 255f, 145 / 255f);
 	}

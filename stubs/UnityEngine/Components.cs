@@ -108,4 +108,15 @@ namespace UnityEngine
 	{
 		public AudioClip(string name) { this.name = name; }
 	}
+
+	/// <summary>With no audio device, a clip played while the listener is not muted prints [sound] NAME.</summary>
+	public sealed class AudioSource : Behaviour
+	{
+		public float pitch = 1f;
+
+		public void PlayOneShot(AudioClip clip, float volumeScale)
+		{
+			if (AudioListener.volume > 0f) Engine.output("[sound] " + clip.name);
+		}
+	}
 }
