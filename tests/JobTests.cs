@@ -206,14 +206,16 @@ public class JobTests : IDisposable
 		Start();
 		Play("starter", 0);
 		var level = Data.currentLevel;
+		var puzzle = GameObject.Find("PuzzlePlayScene").GetComponentInChildren<PuzzleCtrl>();
 		Solve(level);
 		Assert.True(Open("ClearPopup"));
+		Assert.Equal(level.flows.Length, puzzle.moveCount);
+		Assert.Empty(puzzle.GetNotFilledCells());
 		Assert.True(Shown("[title] Perfect Clear!"));
 		Assert.True(Shown("ReportScore : total_stars 3"));
 
 		Do("click btnNextLevel");
 		Assert.Equal(1, Data.currentLevel.num);
-		var puzzle = GameObject.Find("PuzzlePlayScene").GetComponentInChildren<PuzzleCtrl>();
 		Do("down Cell_0_0", "drag Cell_4_0", "up Cell_4_0");
 		Assert.Equal(1, puzzle.moveCount);
 		Do("click btnReloadLevel");
@@ -234,18 +236,18 @@ public class JobTests : IDisposable
 		Start();
 		Play("starter", 0);
 		var puzzle = GameObject.Find("PuzzlePlayScene").GetComponentInChildren<PuzzleCtrl>();
-		Func<bool> marked = () => puzzle.GetNotFilledCells().Any(c => c.notFilledBg.gameObject.activeSelf);
+		Func<string> marked = () => string.Join(" ", puzzle.map.Cast<Cell>().Where(c => c.notFilledBg.gameObject.activeSelf).Select(c => c.name).OrderBy(n => n));
 		Do("down Cell_0_0", "drag Cell_4_0", "up Cell_4_0");
 		Do("down Cell_4_1", "drag Cell_3_1", "drag Cell_3_2", "up Cell_3_2");
 		Do("down Cell_4_2", "drag Cell_4_3", "drag Cell_2_3", "up Cell_2_3");
-		Assert.False(marked());
+		Assert.Equal("", marked());
 		Do("down Cell_1_3", "drag Cell_1_4", "drag Cell_4_4", "up Cell_4_4");
 		Assert.True(Open("FillAlertPopup"));
-		Assert.True(marked());
+		Assert.Equal("Cell_0_1 Cell_0_2 Cell_0_3 Cell_0_4 Cell_1_1 Cell_1_2 Cell_2_1 Cell_2_2", marked());
 		Assert.Equal(0, Data.currentLevel.record.best);
 		Do("click btnOk");
 		Assert.False(Scene.IsPopupOpen());
-		Assert.False(marked());
+		Assert.Equal("", marked());
 
 		// In link mode too only the empty cells are marked, and ls counts the cells on paths.
 		Play("link", 0);
@@ -253,7 +255,7 @@ public class JobTests : IDisposable
 		Do("down Cell_0_0", "drag Cell_3_0", "drag Cell_3_1", "drag Cell_0_1", "drag Cell_0_2", "drag Cell_3_2",
 			"drag Cell_4_2", "drag Cell_4_3", "drag Cell_0_3", "drag Cell_0_4", "drag Cell_4_4", "up Cell_4_4", "ls");
 		Assert.True(Open("FillAlertPopup"));
-		Assert.Equal(2, puzzle.map.Cast<Cell>().Count(c => c.notFilledBg.gameObject.activeSelf));
+		Assert.Equal("Cell_4_0 Cell_4_1", marked());
 		Assert.True(Shown("covered: 23/25"));
 
 		// ls numbers a line from a shared dot that joins no pair yet with its dot's flows.
@@ -372,6 +374,17 @@ public class JobTests : IDisposable
 		Do("click Form_btn_Restore");
 		Assert.False(Scene.IsBlocked);
 
+		var levels = Data.packageTables.packages[1].levelTables.levels;
+		levels[0].record.best = 3;
+		levels[1].record.locked = false;
+		levels[0].SaveContext();
+		levels[1].SaveContext();
+		Data.packageTables.packages[1].record.page = 1;
+		Data.packageTables.packages[1].SaveContext();
+		Data.packageTables.trialPackages[0].timeAttack[0].record.count = 9;
+		Data.packageTables.trialPackages[0].timeAttack[0].SaveContext();
+		Data.options.record.isFirstLaunch = false;
+		Data.options.SaveContext();
 		Data.SetTotalStars(3);
 		Do("click Form_btn_Reset", "no");
 		Assert.Equal(3, Data.GetTotalStars());
@@ -382,7 +395,14 @@ public class JobTests : IDisposable
 		Assert.False(Data.options.record.sfx);
 		Assert.True(Data.options.record.label);
 		Assert.Equal("black", ChangeThemeCtrl.currentTheme);
+		Assert.False(Data.options.record.isFirstLaunch);
 		Assert.Equal(0, Data.GetTotalStars());
+		levels = Data.packageTables.packages[1].levelTables.levels;
+		Assert.Equal(0, levels[0].record.best);
+		Assert.False(levels[0].record.locked);
+		Assert.True(levels[1].record.locked);
+		Assert.Equal(0, Data.packageTables.packages[1].record.page);
+		Assert.Equal(-1, Data.packageTables.trialPackages[0].timeAttack[0].record.count);
 	}
 	#endregion
 

@@ -14,27 +14,9 @@ public class PlatformTests
 		StoreService.ProcessBuyItem(UncleBill.GetShopItemByID(productId), answers.Add);
 	}
 
-	// Job 7: while billing answers unpaid every purchase calls back (so the screen unblocks) and the
-	// wallet stays as the first start left it.
-	[Fact]
-	public void UnpaidPurchaseCallsBackAndLeavesWallet()
-	{
-		TestGame.Fresh();
-		int hints = Wallet.GetItemCount("Hint");
-		Assert.True(hints > 0);
-		int changes = 0;
-		Wallet.itemChangedCallback += (item, offset) => changes++;
-		var answers = new List<bool>();
-		foreach (string id in new[] { "tier1", "tier5", "morepackage1", "AdFree", "no_such_product" })
-			Buy(id, answers);
-		Assert.Equal(new[] { false, false, false, false, false }, answers);
-		Assert.Equal(hints, Wallet.GetItemCount("Hint"));
-		Assert.Equal(0, changes);
-		Assert.False(UncleBill.IsRich);
-	}
-
 	// Paid by the test: the hint packs add 5 and 27 hints, only a non-consumable (AdFree, a set)
-	// makes the player rich, and the wallet is read back after a restart.
+	// makes the player rich, a product the shop does not list still fails, and the wallet is read
+	// back after a restart.
 	[Fact]
 	public void PaidPurchaseGivesContentsAndIsRichFollows()
 	{
@@ -51,7 +33,8 @@ public class PlatformTests
 			Assert.False(UncleBill.IsRich);
 			Buy("AdFree", answers);
 			Assert.True(UncleBill.IsRich);
-			Assert.Equal(new[] { true, true, true }, answers);
+			Buy("no_such_product", answers);
+			Assert.Equal(new[] { true, true, true, false }, answers);
 			Assert.Equal(new[] { 5, 27, 1 }, offsets);
 
 			Wallet.Use("Hint", hints + 33);

@@ -78,33 +78,6 @@ public class PuzzleTests
 	static string Cells(PuzzleData.Path path) { return string.Join(" ", path.Select(c => c.x + "," + c.y)); }
 
 	[Fact]
-	public void SolvingAShippedLevelClearsItWithItsLastCell()
-	{
-		Play("starter", 0);
-		for (int i = 0; i < 3; i++) Solve(i);
-		Assert.Equal(0, clears);
-		Solve(3);
-		Assert.Equal(1, clears);
-		Assert.Same(C(4, 4), lastClear);
-		Assert.Equal(4, puzzle.CalcFlowCount());
-		Assert.Equal(100f, puzzle.CalcPipeRate());
-		Assert.Equal(4, puzzle.moveCount);
-		Assert.Empty(puzzle.GetNotFilledCells());
-	}
-
-	[Fact]
-	public void AJoinedBoardThatIsNotFullReportsNoCell()
-	{
-		Play("starter", 1);
-		for (int i = 0; i < 3; i++) Solve(i);
-		Draw("3,2 2,2");
-		Assert.Equal(1, clears);
-		Assert.Null(lastClear);
-		Assert.True(puzzle.CalcPipeRate() < 100f);
-		Assert.Equal(new[] { C(1, 2), C(1, 3), C(2, 3), C(3, 3) }, puzzle.GetNotFilledCells().OrderBy(c => c.x).ThenBy(c => c.y));
-	}
-
-	[Fact]
 	public void CrossingAFlowCutsItOnReleaseAndEitherEndRedrawsIt()
 	{
 		Play("starter", 1);

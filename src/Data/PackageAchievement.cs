@@ -1,7 +1,7 @@
 namespace Data
 {
 	/// <summary>
-	/// A global achievement: reached when count packages are clear (or perfect).
+	/// A global achievement: reached when count levels, summed over the packages, are clear (or perfect).
 	/// </summary>
 	public class PackageAchievement
 	{
