@@ -33,10 +33,6 @@ namespace UnityEngine.SocialPlatforms.PPrefs {
 			return new Leaderboard();
 		}
 
-		public IAchievement CreateAchievement() {
-			return new Achievement();
-		}
-
 		public void ReportScore(long score, string board, Action<bool> callback) {
 			bool known = SocialPlatformBase.GetLeaderboards().Exists((lb) => lb.id == board);
 			if (known) {
@@ -71,11 +67,6 @@ namespace UnityEngine.SocialPlatforms.PPrefs {
 			return best;
 		}
 
-		public void LoadScores(string leaderboardID, Action<IScore[]> callback) {
-			Score best = Best(leaderboardID, TimeScope.AllTime);
-			callback(best == null ? new IScore[0] : new IScore[] { best });
-		}
-
 		/// <summary>
 		/// Fills the board for its time scope and range; the answer comes a frame later, as from a
 		/// networked platform (PlatformUI adds the own-score row before the answer places it).
@@ -101,10 +92,6 @@ namespace UnityEngine.SocialPlatforms.PPrefs {
 			}, 1);
 		}
 
-		public bool GetLoading(ILeaderboard board) {
-			return board.loading;
-		}
-
 		/// <summary>Keeps the highest progress reported for a known achievement (100 = completed).</summary>
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback) {
 			bool known = SocialPlatformBase.GetAchievementDescription().Exists((d) => d.id == achievementID);
@@ -117,10 +104,6 @@ namespace UnityEngine.SocialPlatforms.PPrefs {
 		double Progress(string id) {
 			string value = PlayerPrefs.GetString("pprefs_achievement_" + id);
 			return value.Length > 0 ? double.Parse(value, CultureInfo.InvariantCulture) : 0;
-		}
-
-		public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) {
-			callback(SocialPlatformBase.GetAchievementDescription().ToArray());
 		}
 
 		/// <summary>The achievements with progress reported.</summary>

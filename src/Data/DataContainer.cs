@@ -1,5 +1,5 @@
 /// <summary>
-/// Holds the one T of the game, made on first use (set Data to null to drop it).
+/// Holds the one T of the game, made on first use.
 /// </summary>
 public class DataContainer<T> where T : class, new()
 {
@@ -11,10 +11,6 @@ public class DataContainer<T> where T : class, new()
 		{
 			if( data == null ) { data = new T(); }
 			return data;
-		}
-		set
-		{
-			data = value;
 		}
 	}
 }

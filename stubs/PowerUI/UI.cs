@@ -2,7 +2,6 @@
 // parsed by HtmlAgilityPack; nothing is drawn, and the host taps elements with Element.click().
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using HtmlAgilityPack;
 using UnityEngine;
 
@@ -135,28 +134,11 @@ public class Element {
 	}
 
 	// For the host and tests, like the DOM's click(): a tap with button 0 on this element runs its
-	// onmousedown attribute, the OnMouseUp handlers and its onmouseup attribute.
+	// OnMouseUp handlers.
 	public void click() {
 		UIEvent e = new UIEvent();
 		e.target = this;
-		Call(this["onmousedown"], e);
 		if (OnMouseUp != null) OnMouseUp(e);
-		Call(this["onmouseup"], e);
-	}
-
-	// An event attribute names a static C# method "Class.Method" that takes the UIEvent.
-	static void Call(string handler, UIEvent e) {
-		if (string.IsNullOrEmpty(handler)) return;
-		int dot = handler.LastIndexOf('.');
-		foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies()) {
-			Type type = dot < 0 ? null : assembly.GetType(handler.Substring(0, dot));
-			MethodInfo method = type == null ? null : type.GetMethod(handler.Substring(dot + 1),
-				BindingFlags.Public | BindingFlags.Static, null, new Type[] { typeof(UIEvent) }, null);
-			if (method == null) continue;
-			method.Invoke(null, new object[] { e });
-			return;
-		}
-		Debug.LogError("PowerUI: no handler " + handler);
 	}
 }
 

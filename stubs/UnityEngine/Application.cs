@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public static int targetFrameRate = -1;
 		public static bool isEditor { get { return true; } }
-		public static bool isPlaying { get { return true; } }
 
 		/// <summary>From the environment variable PERSISTENT_DATA_PATH, else the folder "save" in the working directory.</summary>
 		public static string persistentDataPath
@@ -48,8 +47,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float realtimeSinceStartup { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 	}
 
 	public enum KeyCode
@@ -67,13 +64,11 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> wantKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>();
 
 		public static bool multiTouchEnabled = true;
-		public static int touchCount { get { return 0; } }
 		public static Vector3 mousePosition { get { return mouse; } }
 
 		public static bool GetMouseButton(int button) { return button == 0 && pressed; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && pressed && !wasPressed; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !pressed && wasPressed; }
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && lastKeys.Contains(key); }
 		public static float GetAxis(string axisName) { return 0f; }
@@ -191,25 +186,13 @@ namespace UnityEngine
 
 		internal static void Drop() { values = null; loadedFrom = null; }
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
-
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
 			string s; int v;
 			return Values.TryGetValue(key, out s) && int.TryParse(s, out v) ? v : defaultValue;
-		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string s; float v;
-			return Values.TryGetValue(key, out s) && float.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : defaultValue;
 		}
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue)
@@ -225,15 +208,11 @@ namespace UnityEngine
 
 		public TextAsset(string name, string text) { this.name = name; content = text; }
 		public string text { get { return content; } }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(content); } }
 	}
 
 	public static class Resources
 	{
 		static readonly string[] extensions = { ".xml", ".txt", ".json", ".html", ".bytes" };
-
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		/// <summary>A text file Resources/path.* in the output folder as a TextAsset; anything else from the host.</summary>
 		public static Object Load(string path, Type systemTypeInstance)

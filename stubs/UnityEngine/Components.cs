@@ -9,7 +9,6 @@ namespace UnityEngine
 		[SerializeField] bool m_Enabled = true;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 
@@ -33,7 +32,6 @@ namespace UnityEngine
 	/// <summary>An orthographic camera: screen points map to the world through its position, size and the screen.</summary>
 	public sealed class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public float depth;
 		public int cullingMask = -1;
@@ -50,10 +48,6 @@ namespace UnityEngine
 			}
 		}
 		public static Camera mainCamera { get { return main; } }
-		public static Camera[] allCameras
-		{
-			get { return System.Array.FindAll(Object.FindObjectsOfType<Camera>(), c => c.enabled); }
-		}
 
 		float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
 
@@ -76,7 +70,6 @@ namespace UnityEngine
 	{
 		[SerializeField] string m_Text = string.Empty;
 		public Color color = Color.white;
-		public int fontSize;
 
 		public string text
 		{

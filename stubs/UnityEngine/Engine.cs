@@ -319,7 +319,7 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
-			var co = new Coroutine { owner = owner, routine = routine };
+			var co = new Coroutine { owner = owner };
 			var name = routine.GetType().Name;
 			int lt = name.IndexOf('<'), gt = name.IndexOf('>');
 			co.method = lt >= 0 && gt > lt ? name.Substring(lt + 1, gt - lt - 1) : name;
@@ -376,11 +376,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(i => i.owner == owner && i.method == method);
 		}
 		#endregion
 

@@ -14,11 +14,8 @@ namespace UnityEngine
 		public static ILocalUser localUser { get { return Active.localUser; } }
 		public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
-		public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { Active.LoadAchievementDescriptions(callback); }
 		public static void LoadAchievements(Action<IAchievement[]> callback) { Active.LoadAchievements(callback); }
-		public static void LoadScores(string leaderboardID, Action<IScore[]> callback) { Active.LoadScores(leaderboardID, callback); }
 		public static ILeaderboard CreateLeaderboard() { return Active.CreateLeaderboard(); }
-		public static IAchievement CreateAchievement() { return Active.CreateAchievement(); }
 		public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
 		public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
 	}
@@ -27,8 +24,6 @@ namespace UnityEngine
 namespace UnityEngine.SocialPlatforms
 {
 	public enum TimeScope { Today, Week, AllTime }
-	public enum UserScope { Global, FriendsOnly }
-	public enum UserState { Online, OnlineAndAway, OnlineAndBusy, Offline, Playing }
 
 	public struct Range
 	{
@@ -42,13 +37,9 @@ namespace UnityEngine.SocialPlatforms
 	{
 		ILocalUser localUser { get; }
 		void ReportScore(long score, string board, Action<bool> callback);
-		void LoadScores(string leaderboardID, Action<IScore[]> callback);
 		void LoadScores(ILeaderboard board, Action<bool> callback);
-		bool GetLoading(ILeaderboard board);
 		ILeaderboard CreateLeaderboard();
-		IAchievement CreateAchievement();
 		void ReportProgress(string achievementID, double progress, Action<bool> callback);
-		void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback);
 		void LoadAchievements(Action<IAchievement[]> callback);
 		void ShowAchievementsUI();
 		void ShowLeaderboardUI();
@@ -59,40 +50,31 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string userName { get; }
 		string id { get; }
-		bool isFriend { get; }
-		UserState state { get; }
 	}
 
 	public interface ILocalUser : IUserProfile
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
-		bool underage { get; }
 	}
 
 	public interface IScore
 	{
-		string leaderboardID { get; set; }
 		long value { get; set; }
-		DateTime date { get; }
 		string formattedValue { get; }
 		string userID { get; }
 		int rank { get; }
-		void ReportScore(Action<bool> callback);
 	}
 
 	public interface ILeaderboard
 	{
 		string id { get; set; }
-		UserScope userScope { get; set; }
 		Range range { get; set; }
 		TimeScope timeScope { get; set; }
-		bool loading { get; }
 		IScore localUserScore { get; }
 		uint maxRange { get; }
 		IScore[] scores { get; }
 		string title { get; }
-		void SetUserFilter(string[] userIDs);
 		void LoadScores(Action<bool> callback);
 	}
 
@@ -101,9 +83,6 @@ namespace UnityEngine.SocialPlatforms
 		string id { get; set; }
 		double percentCompleted { get; set; }
 		bool completed { get; }
-		bool hidden { get; }
-		DateTime lastReportedDate { get; }
-		void ReportProgress(Action<bool> callback);
 	}
 
 	public interface IAchievementDescription
@@ -113,7 +92,6 @@ namespace UnityEngine.SocialPlatforms
 		string achievedDescription { get; }
 		string unachievedDescription { get; }
 		bool hidden { get; }
-		int points { get; }
 	}
 }
 
@@ -123,16 +101,12 @@ namespace UnityEngine.SocialPlatforms.Impl
 	{
 		protected string m_UserName;
 		protected string m_ID;
-		protected bool m_IsFriend;
-		protected UserState m_State;
 
-		public UserProfile() : this("Uninitialized", "0", false, UserState.Offline) { }
-		public UserProfile(string name, string id, bool friend, UserState state) { m_UserName = name; m_ID = id; m_IsFriend = friend; m_State = state; }
+		public UserProfile() : this("Uninitialized", "0") { }
+		public UserProfile(string name, string id) { m_UserName = name; m_ID = id; }
 
 		public string userName { get { return m_UserName; } }
 		public string id { get { return m_ID; } }
-		public bool isFriend { get { return m_IsFriend; } }
-		public UserState state { get { return m_State; } }
 		public void SetUserName(string name) { m_UserName = name; }
 		public void SetUserID(string id) { m_ID = id; }
 	}
@@ -143,7 +117,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 
 		public void Authenticate(Action<bool> callback) { Social.Active.Authenticate(this, callback); }
 		public bool authenticated { get { return m_Authenticated; } }
-		public bool underage { get { return false; } }
 		public void SetAuthenticated(bool value) { m_Authenticated = value; }
 	}
 
@@ -158,16 +131,14 @@ namespace UnityEngine.SocialPlatforms.Impl
 		public Score(string leaderboardID, long value) : this(leaderboardID, value, "0", DateTime.Now, string.Empty, -1) { }
 		public Score(string leaderboardID, long value, string userID, DateTime date, string formattedValue, int rank)
 		{
-			this.leaderboardID = leaderboardID; this.value = value; m_UserID = userID; m_Date = date; m_FormattedValue = formattedValue; m_Rank = rank;
+			this.value = value; m_UserID = userID; m_Date = date; m_FormattedValue = formattedValue; m_Rank = rank;
 		}
 
-		public string leaderboardID { get; set; }
 		public long value { get; set; }
 		public DateTime date { get { return m_Date; } }
 		public string formattedValue { get { return m_FormattedValue; } }
 		public string userID { get { return m_UserID; } }
 		public int rank { get { return m_Rank; } }
-		public void ReportScore(Action<bool> callback) { Social.Active.ReportScore(value, leaderboardID, callback); }
 	}
 
 	public class Leaderboard : ILeaderboard
@@ -178,19 +149,16 @@ namespace UnityEngine.SocialPlatforms.Impl
 		IScore[] m_Scores = new IScore[0];
 		string m_Title = string.Empty;
 
-		public Leaderboard() { id = "Invalid"; range = new Range(1, 10); userScope = UserScope.Global; timeScope = TimeScope.AllTime; }
+		public Leaderboard() { id = "Invalid"; range = new Range(1, 10); timeScope = TimeScope.AllTime; }
 
 		public string id { get; set; }
-		public UserScope userScope { get; set; }
 		public Range range { get; set; }
 		public TimeScope timeScope { get; set; }
-		public bool loading { get { return m_Loading; } }
 		public IScore localUserScore { get { return m_LocalUserScore; } }
 		public uint maxRange { get { return m_MaxRange; } }
 		public IScore[] scores { get { return m_Scores; } }
 		public string title { get { return m_Title; } }
 
-		public void SetUserFilter(string[] userIDs) { }
 		public void LoadScores(Action<bool> callback) { Social.Active.LoadScores(this, callback); }
 		public void SetLocalUserScore(IScore score) { m_LocalUserScore = score; }
 		public void SetMaxRange(uint maxRange) { m_MaxRange = maxRange; }
@@ -202,35 +170,26 @@ namespace UnityEngine.SocialPlatforms.Impl
 	public class Achievement : IAchievement
 	{
 		bool m_Completed;
-		bool m_Hidden;
-		DateTime m_LastReportedDate;
 
-		public Achievement() : this("unknown", 0.0) { }
 		public Achievement(string id, double percentCompleted)
 		{
-			this.id = id; this.percentCompleted = percentCompleted; m_LastReportedDate = DateTime.MinValue;
+			this.id = id; this.percentCompleted = percentCompleted;
 		}
 
 		public string id { get; set; }
 		public double percentCompleted { get; set; }
 		public bool completed { get { return m_Completed; } }
-		public bool hidden { get { return m_Hidden; } }
-		public DateTime lastReportedDate { get { return m_LastReportedDate; } }
-		public void ReportProgress(Action<bool> callback) { Social.Active.ReportProgress(id, percentCompleted, callback); }
 		public void SetCompleted(bool value) { m_Completed = value; }
-		public void SetHidden(bool value) { m_Hidden = value; }
-		public void SetLastReportedDate(DateTime date) { m_LastReportedDate = date; }
 	}
 
 	public class AchievementDescription : IAchievementDescription
 	{
 		string m_Title, m_AchievedDescription, m_UnachievedDescription;
 		bool m_Hidden;
-		int m_Points;
 
 		public AchievementDescription(string id, string title, string achievedDescription, string unachievedDescription, bool hidden, int points)
 		{
-			this.id = id; m_Title = title; m_AchievedDescription = achievedDescription; m_UnachievedDescription = unachievedDescription; m_Hidden = hidden; m_Points = points;
+			this.id = id; m_Title = title; m_AchievedDescription = achievedDescription; m_UnachievedDescription = unachievedDescription; m_Hidden = hidden;
 		}
 
 		public string id { get; set; }
@@ -238,6 +197,5 @@ namespace UnityEngine.SocialPlatforms.Impl
 		public string achievedDescription { get { return m_AchievedDescription; } }
 		public string unachievedDescription { get { return m_UnachievedDescription; } }
 		public bool hidden { get { return m_Hidden; } }
-		public int points { get { return m_Points; } }
 	}
 }

@@ -18,8 +18,6 @@ namespace UnityEngine
 			request = client.GetStringAsync(url);
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
-
 		/// <summary>A coroutine that yields this waits for the answer (the one wait on the wall clock: the network's).</summary>
 		internal void Wait()
 		{
@@ -36,6 +34,5 @@ namespace UnityEngine
 		}
 
 		public string text { get { return request.IsCompleted && !request.IsFaulted ? request.Result : string.Empty; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 }
