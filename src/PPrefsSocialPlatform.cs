@@ -85,9 +85,7 @@ namespace UnityEngine.SocialPlatforms.PPrefs {
 			// A Score() has the user id "0", which PlatformUI reads as "no own score".
 			lb.SetLocalUserScore(best == null ? new Score() : best);
 			lb.SetScores(inRange ? new IScore[] { best } : new IScore[0]);
-			lb.SetLoading(true);
 			TaskManager.DoNextFrame(delegate {
-				lb.SetLoading(false);
 				callback(true);
 			}, 1);
 		}

@@ -375,7 +375,7 @@ namespace UnityEngine
 
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
-			invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
+			invokes.RemoveAll(i => i.owner == owner && i.method == method);
 		}
 		#endregion
 

@@ -143,7 +143,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 
 	public class Leaderboard : ILeaderboard
 	{
-		bool m_Loading;
 		IScore m_LocalUserScore = new Score();
 		uint m_MaxRange;
 		IScore[] m_Scores = new IScore[0];
@@ -164,7 +163,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 		public void SetMaxRange(uint maxRange) { m_MaxRange = maxRange; }
 		public void SetScores(IScore[] scores) { m_Scores = scores; }
 		public void SetTitle(string title) { m_Title = title; }
-		public void SetLoading(bool value) { m_Loading = value; }
 	}
 
 	public class Achievement : IAchievement
@@ -187,7 +185,7 @@ namespace UnityEngine.SocialPlatforms.Impl
 		string m_Title, m_AchievedDescription, m_UnachievedDescription;
 		bool m_Hidden;
 
-		public AchievementDescription(string id, string title, string achievedDescription, string unachievedDescription, bool hidden, int points)
+		public AchievementDescription(string id, string title, string achievedDescription, string unachievedDescription, bool hidden)
 		{
 			this.id = id; m_Title = title; m_AchievedDescription = achievedDescription; m_UnachievedDescription = unachievedDescription; m_Hidden = hidden;
 		}

@@ -35,7 +35,6 @@ namespace PriveLio.Context {
 			[XmlAttribute] public string achieved;
 			[XmlAttribute] public string unachieved;
 			[XmlAttribute] public bool hidden;
-			[XmlAttribute] public int points;
 		}
 
 		static Settings loaded;

@@ -26,7 +26,7 @@ namespace PriveLio.Context {
 			if (descriptions == null) {
 				descriptions = new List<IAchievementDescription>();
 				foreach (var info in BMPlatform.settings.achievements) {
-					descriptions.Add(new AchievementDescription(info.id, info.title, info.achieved, info.unachieved, info.hidden, info.points));
+					descriptions.Add(new AchievementDescription(info.id, info.title, info.achieved, info.unachieved, info.hidden));
 				}
 			}
 			return descriptions;
