@@ -111,8 +111,8 @@ public class AchievementList : GridContainer<IAchievementDescription> {
 					icon.spriteName = "achievement_blank";
 					
 					var label = view.Find("percent").GetComponent<UILabel>();
-					icon.fillAmount = (float)achievement.percentCompleted;
-					label.text = (float)achievement.percentCompleted * 100 + "%";
+					icon.fillAmount = (float)achievement.percentCompleted / 100;
+					label.text = (float)achievement.percentCompleted + "%";
 					label.color = new Color32(245, 131, 35, 255);// #F58323
 				}
 			}

@@ -247,7 +247,7 @@ public class Cell : MonoBehaviour {
         while (IsNotFilled)
         {
             int index = UnityEngine.Random.Range(0 ,DataContainer<Data.Root>.Data.currentLevel.flows.Length );
-            if(preIndex == index) continue;
+            if(preIndex == index && DataContainer<Data.Root>.Data.currentLevel.flows.Length > 1) continue;
 
             preIndex = index;
             notFilledBg.color = Data.Const.FlowColors[index];

@@ -36,7 +36,7 @@ public static class DotsAnimation
 		if(target == null)
 		{
 			animateObjects.Remove(target);
-			isAnimating = false;
+			isAnimating = animateObjects.Count > 0;
 			yield break;	
 		}
 		
@@ -49,7 +49,7 @@ public static class DotsAnimation
 		if(target == null)
 		{
 			animateObjects.Remove(target);
-			isAnimating = false;
+			isAnimating = animateObjects.Count > 0;
 			yield break;	
 		}
 
@@ -67,7 +67,7 @@ public static class DotsAnimation
 		if(target == null)
 		{
 			animateObjects.Remove(target);
-			isAnimating = false;
+			isAnimating = animateObjects.Count > 0;
 			yield break;	
 		}
 
@@ -81,7 +81,7 @@ public static class DotsAnimation
 		if(target == null)
 		{
 			animateObjects.Remove(target);
-			isAnimating = false;
+			isAnimating = animateObjects.Count > 0;
 			yield break;	
 		}
 		

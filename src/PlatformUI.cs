@@ -44,7 +44,7 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
         btnAchieveBack.color = Color.black;
         btnLeaderboardBack.color = Color.clear;
         
-        ShowAchievementUI(null);
+        ShowAchievementUI(closeCallback);
     }
     
     public void SetupAchievementList()
@@ -85,7 +85,7 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
         btnAchieveBack.color = Color.clear;
         btnLeaderboardBack.color = Color.black;
         
-        ShowLeaderboardUI(null);
+        ShowLeaderboardUI(closeCallback);
     }
     
     public void SetupLeaderboardList(bool animate)
@@ -376,7 +376,7 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
     public void ShowLeaderboardUI(Action onClose)
     {          
         closeCallback = onClose;
-        CheckScreenOrientation();
+        if (!IsActive()) CheckScreenOrientation();
         SetupCommon("leaderboard");
         
         SetupLeaderboardList(false);
@@ -395,7 +395,7 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
     public void ShowAchievementUI(Action onClose)
     {
         closeCallback = onClose;
-        CheckScreenOrientation();
+        if (!IsActive()) CheckScreenOrientation();
         SetupCommon("achievement");
         
         SetupAchievementList();

@@ -183,7 +183,7 @@ public class PoweruiManager : SingletonMonoBehaviour<PoweruiManager> {
 	static public void OnClose(UIEvent mouseEvent)
 	{
 		Element date = UI.document.getElementById("not_seen_again");
-		if(date != null && date["value"] == "1")
+		if(date != null && date["value"] == "1" && UI.document.getElementById("date") != null)
 		{
 			string d	= UI.document.getElementById("date")["date"];
 			string key = popupName + "_not_seen_again";

@@ -1059,9 +1059,8 @@ public class PuzzleCtrl : MonoBehaviour
     {
         bool result = false;
 
-        // Counts every two holes as one flow, so dummy holes appended by GenerateDummyPoint also
-        // enter this total.
-        if(listHole.Count / 2 == CalcFlowConnectedCount())
+        // Compares with the level's flows, so dummy holes appended by GenerateDummyPoint don't count.
+        if(table.flows.Length == CalcFlowConnectedCount())
         {
             result = true;
         }

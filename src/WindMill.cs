@@ -30,7 +30,8 @@ public class WindMill : MonoBehaviour {
 			listSprite[i].transform.localEulerAngles = Vector3.back * (360f/num * i);
 		}
 
-		// Each call starts another endless coroutine, and the rotations stack.
+		// Each call starts one endless coroutine; it stops when the windmill is deactivated, as
+		// GenerateWindMill does before the pool hands the windmill out again.
 		StartCoroutine( Wheeling() );
 	}
 

@@ -45,7 +45,8 @@ public class tk2dThemeSlicedSprite : tk2dSlicedSprite
         string newName = Change();
         if(spriteName == newName)
         {
-            // The name already matches the theme, so only the collider needs refreshing.
+            // The name already matches the theme, so the base sets the material and the collider is refreshed.
+            base.UpdateMaterial();
             UpdateCollider();
             return;
         }

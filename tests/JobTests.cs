@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Data;
@@ -263,6 +264,17 @@ public class JobTests : IDisposable
 		Play("special", 4);
 		Do("down Cell_2_2", "drag Cell_2_0", "up Cell_2_0", "ls");
 		Assert.True(Shown(" 1/2/3 "));
+
+		// A level of one flow, snaking over the board, marks its empty cells too, and the game goes on.
+		var single = Data.packageTables.GetPackageByName("starter").levelTables.levels[0];
+		var snake = new byte[] { 0, 0, 4, 0, 4, 1, 0, 1, 0, 2, 4, 2, 4, 3, 0, 3, 0, 4, 4, 4 };
+		typeof(Level).GetField("_flows", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(single, new[] { snake });
+		Play("starter", 0);
+		var player = new Thread(() => Do("down Cell_0_0", "drag Cell_0_4", "drag Cell_4_4", "up Cell_4_4", "wait 1")) { IsBackground = true };
+		player.Start();
+		Assert.True(player.Join(10000));
+		Assert.True(Open("FillAlertPopup"));
+		Assert.Equal(16, marked().Split(' ').Length);
 	}
 
 	[Fact]
@@ -449,6 +461,7 @@ public class JobTests : IDisposable
 		SolveTheLastLevelOfAPerfectPack("starter");
 		Do("click btnClose", "click btnGoLevel");
 		Go("IntroScene");
+		Screen.orientation = ScreenOrientation.LandscapeLeft;
 		Do("click btnLeaderboard");
 		Assert.True(PlatformUI.Instance.IsActive());
 		Assert.True(Shown("[title] Total Stars"));
@@ -458,6 +471,11 @@ public class JobTests : IDisposable
 		Assert.True(Shown("[description] You cleared every Starter level."));
 		Do("click btnClose");
 		Assert.False(PlatformUI.Instance.IsActive());
+		Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+		bool closed = false;
+		PlatformUI.Instance.ShowLeaderboardUI(() => closed = true);
+		Do("wait 0.1", "click tabAchievement", "click btnClose");
+		Assert.True(closed);
 		Do("click btnAchievement");
 		Assert.True(PlatformUI.Instance.IsActive());
 		Assert.True(Shown("[title] Achievements"));
@@ -488,7 +506,7 @@ public class JobTests : IDisposable
 			try {
 				while (http.IsListening) {
 					var context = http.GetContext();
-					var body = Encoding.UTF8.GetBytes(Page);
+					var body = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath.EndsWith("undated/") ? Page.Replace("<div id='date' date='20140101'></div>", "") : Page);
 					context.Response.OutputStream.Write(body, 0, body.Length);
 					context.Response.Close();
 				}
@@ -518,6 +536,13 @@ public class JobTests : IDisposable
 			PoweruiManager.OpenURL(url + "/");
 			Do("wait 0.5");
 			Assert.False(PowerUI.UI.GUINode.activeSelf);
+
+			// A page with no date closes too, and keeps the dated page's choice.
+			PoweruiManager.OpenURL(url + "/undated/");
+			Do("wait 0.5");
+			PoweruiManager.OnClose(new PowerUI.UIEvent());
+			Assert.False(PowerUI.UI.GUINode.activeSelf);
+			Assert.Equal("20140101", PlayerPrefs.GetString("notice_not_seen_again"));
 		} finally {
 			http.Close();
 		}

@@ -24,6 +24,7 @@ public class tk2dThemeSprite : tk2dSprite {
 	protected override void UpdateMaterial() {
 		string newName = Change();
 		if (spriteName == newName) {
+			base.UpdateMaterial();
 			UpdateCollider();
 			return;
 		}

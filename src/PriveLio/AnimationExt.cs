@@ -74,8 +74,7 @@ public static class AnimationExt {
         val.a = 1;
         TweenParms param = new TweenParms().Prop("color", val).OnStart(Activate, target);
 
-        // The tween always runs for 1 second; the duration argument is not applied.
-        return HOTween.To(target, 1f, param);
+        return HOTween.To(target, duration, param);
 	}
 
     public static Tweener FadeOut(this Component target, float duration = 0.5f, bool autoDestruct = false) {
@@ -84,7 +83,7 @@ public static class AnimationExt {
         // Deactivate expects the parameters in this order: the component, then the autoDestruct
         // flag.
         TweenParms param = new TweenParms().Prop("color", val).OnComplete(Deactivate, target, autoDestruct);
-        return HOTween.To(target, 1f, param);
+        return HOTween.To(target, duration, param);
     }
 
     public static Sequence FadeInAndOut(this Component target, float visibleSec, float fadeSec = 0.3f, bool autoDestruct = false) {
