@@ -28,7 +28,7 @@ public class BoardSizePopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 
 			// Only the button whose index equals the current package num shows its highlight and
 			// icon.
-			if (DataContainer<Data.Root>.Data.currentTimeAttackPacakge.num == i)
+			if (DataContainer<Data.Root>.Data.currentTimeAttackPackage.num == i)
 			{
 				btnBoards[i].transform.Find("icon").GetComponent<tk2dSprite>().gameObject.renderer.enabled=true;
 				btnBoards[i].gameObject.renderer.enabled=true;
@@ -67,7 +67,7 @@ public class BoardSizePopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 			return;
 		}
 
-		DataContainer<Data.Root>.Data.currentTimeAttackPacakge = DataContainer<Data.Root>.Data.packageTables.trialPackages[idx];
+		DataContainer<Data.Root>.Data.currentTimeAttackPackage = DataContainer<Data.Root>.Data.packageTables.trialPackages[idx];
 
 		// 저장
 		DataContainer<Data.Root>.Data.packageTables.record.trialPackage = idx;		

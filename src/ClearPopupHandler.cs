@@ -146,7 +146,7 @@ public class ClearPopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 		}
 
 		SetPopupUI();
-		SetPopUIData();
+		SetPopupUIData();
 
 		if (isBonusPopup)
 			ui.transform.localPosition = Vector3.up * 2f;
@@ -411,7 +411,7 @@ public class ClearPopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 		F.ui.state.bestRecodMoves.transform.localPosition = textPos;
 	}
 
-	void SetPopUIData()
+	void SetPopupUIData()
 	{
 		string color = string.Empty;
 		string clear = string.Empty;

@@ -208,7 +208,7 @@ public class GridContainer<T> {
 		_itemList.Clear();
 	}
 	
-	public void Setseparator(UISprite sep) {
+	public void SetSeparator(UISprite sep) {
 		this._separator = sep;
 	}
 	

@@ -3,9 +3,6 @@
 /// </summary>
 public interface IUIOverlay : IHandlerBase
 {
-	/// <summary>
-	/// Implementers must match these exact method names, "Overay" spelling included.
-	/// </summary>
-	void OnEnterUIOveray(object param);
-	void OnLeaveUIOveray();
+	void OnEnterUIOverlay(object param);
+	void OnLeaveUIOverlay();
 }

@@ -153,7 +153,7 @@ public class MorePackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		// closes.
 		Wallet.itemChangedCallback += OnChangeInventoryCount;
 
-		Data.Package package = Data.PackageTablesExtentions.GetPackageByName(DataContainer<Data.Root>.Data.packageTables, DataContainer<Data.Root>.Data.currentPackageSetId);
+		Data.Package package = Data.PackageTablesExtensions.GetPackageByName(DataContainer<Data.Root>.Data.packageTables, DataContainer<Data.Root>.Data.currentPackageSetId);
 		Debugger.Assert (null != package);
 		Scene.ShowOverlay ("TopMenuOverlay", package.packageSetName);
 	}
@@ -181,7 +181,7 @@ public class MorePackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			// and failure alike.
 			Scene.BlockWithMsg("Loading");
 			Scene.Lock( );
-			StoreService.ProcessBuyItem( shopItem, delegate(bool successe){
+			StoreService.ProcessBuyItem( shopItem, delegate(bool success){
 				Scene.UnBlock( Scene.SceneCamera );
 				Scene.Unlock( );
 			});
@@ -198,7 +198,7 @@ public class MorePackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 		Scene.BlockWithMsg("Loading");
 		Scene.Lock( );
-		StoreService.ProcessBuyItem( shopItem, delegate(bool successe){
+		StoreService.ProcessBuyItem( shopItem, delegate(bool success){
 
 			Scene.UnBlock( Scene.SceneCamera );
 			Scene.Unlock( );
@@ -211,11 +211,11 @@ public class MorePackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		ShopItem shopItem = Context.UncleBill.GetShopItemByID( iapPackage );
 		Scene.BlockWithMsg("Loading");
 		Scene.Lock( );
-		StoreService.ProcessBuyItem( shopItem, delegate(bool successe){
+		StoreService.ProcessBuyItem( shopItem, delegate(bool success){
 			Scene.UnBlock( Scene.SceneCamera );
 			Scene.Unlock( );
 			// Only a successful unlock leaves the screen.
-			if(successe)
+			if(success)
 				Scene.Back(0.5f);
 		});
 	}
@@ -227,7 +227,7 @@ public class MorePackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 		Scene.BlockWithMsg("Loading");
 		Scene.Lock( );
-		StoreService.ProcessBuyItem( shopItem, delegate(bool successe){
+		StoreService.ProcessBuyItem( shopItem, delegate(bool success){
 			Scene.UnBlock( Scene.SceneCamera );
 			Scene.Unlock( );
 		});

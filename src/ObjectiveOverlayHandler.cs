@@ -16,12 +16,12 @@ public class ObjectiveOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 	}
 
 	// PuzzlePlaySceneHandler shows this overlay and then calls objectiveCallback.
-	public void OnEnterUIOveray(object param)
+	public void OnEnterUIOverlay(object param)
 	{
 		PuzzlePlaySceneHandler.objectiveCallback += OnObjective;
 	}
 
-	public void OnLeaveUIOveray()
+	public void OnLeaveUIOverlay()
 	{
 		PuzzlePlaySceneHandler.objectiveCallback -= OnObjective;
 	}

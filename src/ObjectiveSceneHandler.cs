@@ -35,7 +35,7 @@ public class ObjectiveSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			if (packages [i].name == Data.Const.iapAllPackages || packages [i].name.Contains (Data.Const.iapMorePackage))
 				continue;
 			maxCount++;
-			if (Data.LevelTablesExtentions.IsPerfect (packages [i].levelTables))
+			if (Data.LevelTablesExtensions.IsPerfect (packages [i].levelTables))
 				purCount++;
 
 			ObjectiveWidgetHandler widget = Widget.Create<ObjectiveWidgetHandler>();

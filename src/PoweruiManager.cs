@@ -31,7 +31,7 @@ public class PoweruiManager : SingletonMonoBehaviour<PoweruiManager> {
 		dic.Add("resolution_height",string.Format("{0}",Screen.currentResolution.height));
 		dic.Add("store",string.Format("{0}",PriveLio.Context.BMPlatform.storeType.ToString()));
 
-		url += "?data=" + PriveLio.WWWPriveLio.GetParametar(dic);
+		url += "?data=" + PriveLio.WWWPriveLio.GetParameter(dic);
 		UnityEngine.Debug.Log(url);
 		WWW www = new WWW (url);
 		// Static method, so the coroutine runs on the singleton instance.
@@ -182,8 +182,8 @@ public class PoweruiManager : SingletonMonoBehaviour<PoweruiManager> {
 
 	static public void OnClose(UIEvent mouseEvent)
 	{
-		Element date = UI.document.getElementById("not_seen_again");
-		if(date != null && date["value"] == "1" && UI.document.getElementById("date") != null)
+		Element notSeenAgain = UI.document.getElementById("not_seen_again");
+		if(notSeenAgain != null && notSeenAgain["value"] == "1" && UI.document.getElementById("date") != null)
 		{
 			string d	= UI.document.getElementById("date")["date"];
 			string key = popupName + "_not_seen_again";
@@ -207,11 +207,11 @@ public class PoweruiManager : SingletonMonoBehaviour<PoweruiManager> {
 		{
 			date	= UI.document.getElementById("date")["date"];
 		}
-		string not_seen_age = PlayerPrefs.GetString(popupName + "_not_seen_again");
+		string not_seen_again = PlayerPrefs.GetString(popupName + "_not_seen_again");
 
 		// Hidden only when the stored value equals this page's date, so a page with a new date
 		// shows again, and a page with no date always shows.
-		if(date != string.Empty && not_seen_age == date)
+		if(date != string.Empty && not_seen_again == date)
 		{
 			return false;
 		}

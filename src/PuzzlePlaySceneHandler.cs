@@ -395,12 +395,12 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 		puzzleCtrl.text.covered.fillrate.color = show ? Color.red : colorText;
 		// Called again with show false, this sets showingFillAlert false, which ends the running
 		// blink coroutine, and the extra coroutine started here exits at once.
-		StartCoroutine(BlinkCoverdText());
+		StartCoroutine(BlinkCoveredText());
 
 		++fillAlertCount;
 	}
 
-	IEnumerator BlinkCoverdText()
+	IEnumerator BlinkCoveredText()
 	{
 		while(showingFillAlert)
 		{

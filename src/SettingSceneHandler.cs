@@ -72,9 +72,9 @@ public class SettingSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 		Scene.BlockWithMsg("Loading", Scene.SceneCamera);
 		// The UI stays blocked until the store calls back, whether or not the restore succeeds.
-		StoreService.ProcessRestoreAllPurchases ((bool succese) => {
+		StoreService.ProcessRestoreAllPurchases ((bool success) => {
 			Scene.UnBlock(Scene.SceneCamera);
-			if(succese)
+			if(success)
 			{
 				// Rewards are granted only after a successful restore, from what the wallet now
 				// holds.
@@ -216,10 +216,10 @@ public class SettingSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		// This bundle maps its three old set items to numbered reward items, one per owned set.
 		if( PriveLio.NativeInterface.GetBundleIdentifier() == "com.privelio.flowlinecross")
 		{
-			string[] pakcageId = {"7x7mania_set" , "8x8mania_set" , "9x9mania_set"} ;
-			for(int i = 0 ; i < pakcageId.Length ; i++)
+			string[] packageIds = {"7x7mania_set" , "8x8mania_set" , "9x9mania_set"} ;
+			for(int i = 0 ; i < packageIds.Length ; i++)
 			{
-				int count = PriveLio.Wallet.GetItemCount(pakcageId[i]);
+				int count = PriveLio.Wallet.GetItemCount(packageIds[i]);
 				if(count > 0)
 				{
 					// The first set found gives "premium_packages1", the second

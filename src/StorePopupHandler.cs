@@ -97,10 +97,10 @@ public class StorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 		// Blocks input on the popup camera until the store callback runs; the callback must always
 		// unblock, whether it succeeds or fails.
 		Scene.BlockWithMsg("Loading", Scene.PopupCamera);
-		StoreService.ProcessBuyItem(item, (bool succese) => {
+		StoreService.ProcessBuyItem(item, (bool success) => {
 			Scene.UnBlock(Scene.PopupCamera);
 			
-			if (succese)
+			if (success)
 			{
 				// A successful purchase of any item removes the banner ad.
 				AdMobHelper.DestroyBanner();

@@ -100,7 +100,7 @@ public class TimeAttackPlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScen
 
 	void GameStart()
 	{
-		Data.Package package = DataContainer<Data.Root>.Data.currentTimeAttackPacakge;
+		Data.Package package = DataContainer<Data.Root>.Data.currentTimeAttackPackage;
 		Data.TimeAttack timeAttack = package.currentTimeAttack;
 
 		gameOver = false;
@@ -126,7 +126,7 @@ public class TimeAttackPlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScen
 
 	void GameOver()
 	{
-		Data.Package package = DataContainer<Data.Root>.Data.currentTimeAttackPacakge;
+		Data.Package package = DataContainer<Data.Root>.Data.currentTimeAttackPackage;
 		Data.TimeAttack timeAttack = package.currentTimeAttack;
 
 		gameOver = true;
@@ -163,7 +163,7 @@ public class TimeAttackPlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScen
 	/// </summary>
 	public void OnBtnNextLevel(GameObject obj)
 	{
-		Data.Package package = DataContainer<Data.Root>.Data.currentTimeAttackPacakge;
+		Data.Package package = DataContainer<Data.Root>.Data.currentTimeAttackPackage;
 		Data.Level prevTable = DataContainer<Data.Root>.Data.currentTimeAttackLevel;
 
 		int length = package.levelTables.levels.Length;

@@ -102,7 +102,7 @@ public class TimeAttackPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 	#region HandlerBase
 
 	public void DoDataExchange() {
-		Package package = DataContainer<Root>.Data.currentTimeAttackPacakge;
+		Package package = DataContainer<Root>.Data.currentTimeAttackPackage;
 		TimeAttack timeattack = package.currentTimeAttack;
 	}
 
@@ -118,7 +118,7 @@ public class TimeAttackPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 			isNewHighRecord = Convert.ToBoolean(param);
 
 		// The texts are set before the layout is arranged, and both before the slide-in starts.
-		SetPopUIData();
+		SetPopupUIData();
 		ArrangeStatePosition();
 		
 		ui.transform.localPosition = Vector3.zero;
@@ -192,8 +192,8 @@ public class TimeAttackPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 		F.ui.state.bestRecordPuzzles.transform.localPosition = vec;
 	}
 
-	void SetPopUIData() {
-		Package package = DataContainer<Root>.Data.currentTimeAttackPacakge;
+	void SetPopupUIData() {
+		Package package = DataContainer<Root>.Data.currentTimeAttackPackage;
 		TimeAttack timeattack = package.currentTimeAttack;
 
 		string blueColor = String.Empty;

@@ -49,7 +49,7 @@ public class TimeAttackSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 	public void RecalcLayout()
 	{
-		Data.Package sizeData = DataContainer<Data.Root>.Data.currentTimeAttackPacakge;
+		Data.Package sizeData = DataContainer<Data.Root>.Data.currentTimeAttackPackage;
 
 		if (ui_btnBoardSize_textSize.text != sizeData.name)
 		{
@@ -73,10 +73,10 @@ public class TimeAttackSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		// 현재 어떠한 Time Attack이 선택되었는지를 조사한다.
 		int idx = Array.FindIndex(timeAttackRecordCtrls, item => item.btn.gameObject == obj);
 		// 해당 인덱스를 이용해서, 그에 맞는 데이터를 가져온다??
-		Data.TimeAttack timeAttackTable = DataContainer<Data.Root>.Data.currentTimeAttackPacakge.timeAttack[idx];
+		Data.TimeAttack timeAttackTable = DataContainer<Data.Root>.Data.currentTimeAttackPackage.timeAttack[idx];
 
 		// 현재 판에 대한 정보를 갱신한다.
-		DataContainer<Data.Root>.Data.currentTimeAttackPacakge.currentTimeAttack = timeAttackTable;
+		DataContainer<Data.Root>.Data.currentTimeAttackPackage.currentTimeAttack = timeAttackTable;
 
 		// 그리고 이동
 		Scene.ChangeTo("TimeAttackPlayScene", null);

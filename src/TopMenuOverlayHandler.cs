@@ -72,7 +72,7 @@ public class TopMenuOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 	// ---------------------------------------------
 	#region IUIOverlay	
 
-	public void OnEnterUIOveray(object param) {
+	public void OnEnterUIOverlay(object param) {
 		// In the two time attack scenes the store button is hidden while the overlay is shown and
 		// restored when it leaves.
 		if(Scene.CurrentSceneName() == "TimeAttackPlayScene" 
@@ -84,7 +84,7 @@ public class TopMenuOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 		F.topMenu.self.SlideXYElastic(0, -3, 0.8f, 0.8f, 0.5f);
 	}
 
-	public void OnLeaveUIOveray() {
+	public void OnLeaveUIOverlay() {
 		if(Scene.CurrentSceneName() == "TimeAttackPlayScene"
 		|| Scene.CurrentSceneName() == "TimeAttackScene") {
 			F.topMenu.store.gameObject.SetActive(true);

@@ -18,7 +18,7 @@ public class tk2dThemeSlicedSprite : tk2dSlicedSprite
         base.Build();
 	}
 
-    public void ChangTheme()
+    public void ChangeTheme()
     {
         string newName = Change();
         spriteName = newName;

@@ -364,7 +364,7 @@ public class JobTests : IDisposable
 
 		TestGame.Restart();
 		Assert.Equal(1, Data.packageTables.record.trialPackage);
-		Assert.Equal(1, Data.currentTimeAttackPacakge.timeAttack[0].record.count);
+		Assert.Equal(1, Data.currentTimeAttackPackage.timeAttack[0].record.count);
 		Assert.False(Data.options.record.isFirstTimeAttack);
 	}
 	#endregion

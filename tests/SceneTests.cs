@@ -18,8 +18,8 @@ public class SceneTests
 		public void OnLeaveScene() { Note("leave"); }
 		public void OnEnterPopup(object param) { Note("enter " + param); }
 		public void OnLeavePopup() { Note("leave"); }
-		public void OnEnterUIOveray(object param) { Note("enter " + param); }
-		public void OnLeaveUIOveray() { Note("leave"); }
+		public void OnEnterUIOverlay(object param) { Note("enter " + param); }
+		public void OnLeaveUIOverlay() { Note("leave"); }
 	}
 
 	static List<string> Fresh()

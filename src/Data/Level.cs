@@ -146,7 +146,7 @@ namespace Data
 		}
 	}
 
-	public static class LevelTablesExtentions
+	public static class LevelTablesExtensions
 	{
 		public static bool IsPerfect(this LevelContainer tables)
 		{
@@ -154,7 +154,7 @@ namespace Data
 		}
 	}
 
-	public static class PointsExtentions
+	public static class PointsExtensions
 	{
 		// {x0,y0, x1,y1, ...} to points
 		public static List<Point> ToListPoint(this byte[] points)

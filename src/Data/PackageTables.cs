@@ -59,7 +59,7 @@ namespace Data
 		}
 	}
 
-	public static class PackageTablesExtentions
+	public static class PackageTablesExtensions
 	{
 		public static Package GetPackageByName(this PackageTables tables, string name)
 		{

@@ -16,7 +16,7 @@ namespace Data
 		Package timeAttackPackage = null;
 
 		// the trial package chosen for time attack, at first the saved choice
-		public Package currentTimeAttackPacakge
+		public Package currentTimeAttackPackage
 		{
 			get
 			{

@@ -24,11 +24,11 @@ public static class ChangeThemeCtrl {
 	static void ChangeTheme(Transform t) {
 		foreach (Component c in t.gameObject.GetComponents<Component>()) {
 			if (c is tk2dThemeSprite)
-				((tk2dThemeSprite)c).ChangTheme();
+				((tk2dThemeSprite)c).ChangeTheme();
 			else if (c is tk2dThemeSlicedSprite)
-				((tk2dThemeSlicedSprite)c).ChangTheme();
+				((tk2dThemeSlicedSprite)c).ChangeTheme();
 			else if (c is tk2dThemeTextMesh)
-				((tk2dThemeTextMesh)c).ChangTheme();
+				((tk2dThemeTextMesh)c).ChangeTheme();
 		}
 		foreach (Transform child in t)
 			ChangeTheme(child);

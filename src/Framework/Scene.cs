@@ -222,7 +222,7 @@ public static class Scene {
 		Refresh();
 		IUIOverlay handler = Handler<IUIOverlay>(root);
 		handler.DoDataExchange();
-		handler.OnEnterUIOveray(param);
+		handler.OnEnterUIOverlay(param);
 	}
 
 	public static void CloseOverlay(string overlayName) {
@@ -233,7 +233,7 @@ public static class Scene {
 		S.overPopups.Remove(root);
 		if (root == null)
 			return;
-		Handler<IUIOverlay>(root).OnLeaveUIOveray();
+		Handler<IUIOverlay>(root).OnLeaveUIOverlay();
 		root.SetActive(false);
 		Refresh();
 	}

@@ -9,7 +9,7 @@ public class tk2dThemeSprite : tk2dSprite {
 		base.Build();
 	}
 
-	public void ChangTheme() {
+	public void ChangeTheme() {
 		spriteName = Change();
 	}
 

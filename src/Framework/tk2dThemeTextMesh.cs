@@ -5,10 +5,10 @@ using UnityEngine;
 /// </summary>
 public class tk2dThemeTextMesh : tk2dTextMesh {
 	void Awake() {
-		ChangTheme();
+		ChangeTheme();
 	}
 
-	public void ChangTheme() {
+	public void ChangeTheme() {
 		color = ChangeThemeCtrl.currentTheme == "black" ? Color.white : new Color(145 / 255f, 145 / 255f, 145 / 255f);
 	}
 }
