@@ -38,7 +38,7 @@ public class Cell : MonoBehaviour {
     [NonSerialized] public Camera viewCamera;
     [NonSerialized] PuzzleCtrl puzzleCtrl;
     public tk2dSprite notFilledBg;
-    bool IsNotFilled = false;
+    bool isNotFilled = false;
 
     [NonSerialized] public Color color = Color.black;
     
@@ -125,10 +125,7 @@ public class Cell : MonoBehaviour {
     {
         this.point = point;
 
-        int renderX = point.x;
-        int renderY = point.y;
-
-        this.name = string.Format("Cell_{0}_{1}", renderX, renderY);
+        this.name = string.Format("Cell_{0}_{1}", point.x, point.y);
     }
     
     public bool IsConnected(Cell cell)
@@ -231,11 +228,11 @@ public class Cell : MonoBehaviour {
     public void ShowNotFilledAnimation(bool show)
     {
         if (show) {       
-            IsNotFilled = true;
+            isNotFilled = true;
             StartCoroutine(NotFilledAnimation());
         }
         else    {
-            IsNotFilled = false;
+            isNotFilled = false;
         }
     }
 
@@ -244,7 +241,7 @@ public class Cell : MonoBehaviour {
         int preIndex = 0;
         notFilledBg.gameObject.SetActive(true);
 
-        while (IsNotFilled)
+        while (isNotFilled)
         {
             int index = UnityEngine.Random.Range(0 ,DataContainer<Data.Root>.Data.currentLevel.flows.Length );
             if(preIndex == index && DataContainer<Data.Root>.Data.currentLevel.flows.Length > 1) continue;

@@ -66,7 +66,7 @@ public class Coordinate
     
     public static Vector3 PuzzleToWorld(Point point)
     {
-        return PuzzleToWorld((float)point.x, (float)point.y);
+        return PuzzleToWorld(point.x, point.y);
     }
 
     public static Vector3 PuzzleToWorld(float x, float y)

@@ -74,7 +74,7 @@ public class PuzzleCtrl : MonoBehaviour
 
     // * This named value determines how many sound effects set can be used.
     //   We modify this value by connected flow count (see ``ProcessMouseUp`` method).
-    int CLIP_CONFIRMS_LENGTH = 8;
+    int clipConfirmsLength = 8;
 
     Path currentPath = new Path();
 
@@ -193,8 +193,7 @@ public class PuzzleCtrl : MonoBehaviour
 		listCell.Add(cell);
 		cell.transform.parent = parentItems.transform;
 		cell.SetData(width, height, point);
-		var localPosition = Coordinate.PuzzleToWorld(point);
-		cell.transform.localPosition = localPosition;
+		cell.transform.localPosition = Coordinate.PuzzleToWorld(point);
 		cell.transform.localScale = Vector3.one;
 
 		SetCell(point, cell);
@@ -351,11 +350,9 @@ public class PuzzleCtrl : MonoBehaviour
 	void GenerateDummyPoint() {
 		if (PuzzleInfo.IsFlowLink) return;
 
-		var listSourceHole = listHole;
-
 
 		//listHole[index] has list flowhole
-		int _flowIndx = 0;
+		int dummyIndex = 0;
 		int count = listCell.Count;
 		for (int i = 0; i < count; i++)
 		{
@@ -369,14 +366,14 @@ public class PuzzleCtrl : MonoBehaviour
 			var obj = prefabs.recycleHoleDummy.nextFree;
 			var hole = obj.GetComponent<FlowHole>();
 			hole.Init();
-			listSourceHole.Add(hole);
+			listHole.Add(hole);
 			hole.transform.parent = parentItems.transform;
 
 			// Dummy holes all use the last flow color index instead of a real flow index.
 			int maxFlowIndex = Const.FlowColors.Length - 1;
 			// 2개의 index가 쌍 하나의 flowHole을 나타냄
-			_flowIndx++;
-			hole.SetData(cell, maxFlowIndex, table.flows.Length, null, _flowIndx);
+			dummyIndex++;
+			hole.SetData(cell, maxFlowIndex, table.flows.Length, null, dummyIndex);
 			var listFlowIndex = new List<int>();
             foreach (FlowHole fh in cell.listFlowHole)
             {
@@ -578,7 +575,7 @@ public class PuzzleCtrl : MonoBehaviour
 		RecalcFlowHoleAnimation();
 		if (PuzzleInfo.IsFlowLink && null != startCell.flowHole)
 		{
-			Sound.Play(SingletonMonoBehaviour<SoundManager>.Instance.clips[startCell.flowHole.flowIndex % CLIP_CONFIRMS_LENGTH].name);
+			Sound.Play(SingletonMonoBehaviour<SoundManager>.Instance.clips[startCell.flowHole.flowIndex % clipConfirmsLength].name);
 		}
 
 		return true;
@@ -694,40 +691,40 @@ public class PuzzleCtrl : MonoBehaviour
 				int count = CalcFlowCount() - 1;
 
 				//This picks a sound index from the connected flow count, ranging back and forth over the clips
-				int val1 = 0;
-                int val2 = 0;
+				int band = 0;
+                int clipIndex = 0;
 
                 //Determines what range can be used:
                 //If there are fewer than 14 we can use 8 values, else we will set to 7 
                 if (count < 14)
                 { 
-                	CLIP_CONFIRMS_LENGTH = 8;
+                	clipConfirmsLength = 8;
 				}
 				else
 				{
-                	CLIP_CONFIRMS_LENGTH = 7;
+                	clipConfirmsLength = 7;
 				}
-				// Example: with count 19 and length 7, val1 is 2 (even), so val2 is 19 % 7 = 5;
-				// with count 9, val1 is 1 (odd), so val2 is 7 - 2 - 2 = 3, walking the clip index
+				// Example: with count 19 and length 7, band is 2 (even), so clipIndex is 19 % 7 = 5;
+				// with count 9, band is 1 (odd), so clipIndex is 7 - 2 - 2 = 3, walking the clip index
 				// back down.
-				val1 = (int)count/CLIP_CONFIRMS_LENGTH;
+				band = count/clipConfirmsLength;
 
-                if((val1 % 2)==0)
+                if((band % 2)==0)
                 {
-                	val2 =  count%CLIP_CONFIRMS_LENGTH;
+                	clipIndex =  count%clipConfirmsLength;
                 }
-                else if((val1 % 2) != 0)
+                else if((band % 2) != 0)
                 {
                 	// On odd bands the index runs downward, so the pitch sequence bounces back and
                 	// forth instead of wrapping from the top clip to the first.
-                	val2 = CLIP_CONFIRMS_LENGTH-2 - count%CLIP_CONFIRMS_LENGTH;
+                	clipIndex = clipConfirmsLength-2 - count%clipConfirmsLength;
                 }
-				// Clamp so the index always stays inside the first CLIP_CONFIRMS_LENGTH clips; the
-				// odd-band formula can reach -1 when the remainder is CLIP_CONFIRMS_LENGTH - 1.
-				if(val2 > CLIP_CONFIRMS_LENGTH-1){val2 = CLIP_CONFIRMS_LENGTH-1;}
-				if(val2 < 0){val2 = 0;}
+				// Clamp so the index always stays inside the first clipConfirmsLength clips; the
+				// odd-band formula can reach -1 when the remainder is clipConfirmsLength - 1.
+				if(clipIndex > clipConfirmsLength-1){clipIndex = clipConfirmsLength-1;}
+				if(clipIndex < 0){clipIndex = 0;}
 
-                Sound.Play(SingletonMonoBehaviour<SoundManager>.Instance.clips[val2].name);
+                Sound.Play(SingletonMonoBehaviour<SoundManager>.Instance.clips[clipIndex].name);
 			}
 		}
 		else if (isRelativeCutOff)
@@ -837,13 +834,13 @@ public class PuzzleCtrl : MonoBehaviour
 			return false;
 		}
 
-		var currentPointReal = startCell.flowHole.path.ToListPoint();
+		var listPathPoint = startCell.flowHole.path.ToListPoint();
 		// Solution data may run in either direction; the drawn path is reversed to match before
 		// comparing.
 		if (startCell.point != listPoint[0]) {
-			currentPointReal.Reverse();
+			listPathPoint.Reverse();
 		}
-		return IsEqual(listPoint, table.Compress(currentPointReal));
+		return IsEqual(listPoint, table.Compress(listPathPoint));
 	}
 	void ProcessClear(Cell lastCell) {
 		int connectedFlowCount = CalcFlowConnectedCount();
@@ -916,9 +913,9 @@ public class PuzzleCtrl : MonoBehaviour
 		List<Point> listPoint = null;
 		int maxLength = 0;
 		foreach (var bytes in table.flows) {
-			var listNotFlow = table.ToListPoint(bytes);
-			var startPoint = listNotFlow[0];
-			var lastPoint = listNotFlow[listNotFlow.Count-1];
+			var listFlowPoint = table.ToListPoint(bytes);
+			var startPoint = listFlowPoint[0];
+			var lastPoint = listFlowPoint[listFlowPoint.Count-1];
 			Cell cellStart = GetCell(startPoint);
 			Cell cellLast = GetCell(lastPoint);
 			if (null == cellStart || null == cellLast) {
@@ -936,7 +933,7 @@ public class PuzzleCtrl : MonoBehaviour
 				ProcessMouseDown(cellStart);
 				ProcessMouseUp(cellStart);
 
-				listPoint = listNotFlow;
+				listPoint = listFlowPoint;
 				break;
 			}
 			else
@@ -944,11 +941,11 @@ public class PuzzleCtrl : MonoBehaviour
 				if (cellStart.IsConnected(cellLast)) {
 					continue;
 				}
-				int length = PathLength(listNotFlow);
+				int length = PathLength(listFlowPoint);
 				// Outside flow-link mode the hint picks the longest unconnected flow by Manhattan
 				// length.
 				if (null == listPoint || maxLength < length) {
-					listPoint = listNotFlow;
+					listPoint = listFlowPoint;
 					maxLength = length;
 				}
 			}
@@ -1069,12 +1066,12 @@ public class PuzzleCtrl : MonoBehaviour
     }
 
 	public List<Cell> GetNotFilledCells() {
-		var listCell = new List<Cell>();
-		foreach (var cell in this.listCell) {
+		var listNotFilled = new List<Cell>();
+		foreach (var cell in listCell) {
 			if (cell.IsNotFilledCell()) {
-				listCell.Add(cell);
+				listNotFilled.Add(cell);
 			}
 		}
-		return listCell;
+		return listNotFilled;
 	}
 }

@@ -148,10 +148,8 @@ public class PuzzleData
 				var cell = this[i];
 				if(cell.listStartHole.Count <= 0)
 					continue;
-				// alpha is always 0 here, so visibility depends only on show.
-				var alpha = 0;
 				cell.bg.color 						= PuzzleInfo.CellBgColor;
-				cell.bg .renderer.enabled = show || (0 < alpha);
+				cell.bg .renderer.enabled = show;
 			}
 		} // InvalidateBackground()
 
