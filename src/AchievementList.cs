@@ -17,19 +17,19 @@ public class AchievementList : GridContainer<IAchievementDescription> {
 		this.SetLayoutFunc(new LayoutFunc(LayoutAchievementItem));
 	}
 	
-	void LayoutAchievementItem(IAchievementDescription lb, GameObject item, out bool clickable) {
+	void LayoutAchievementItem(IAchievementDescription description, GameObject item, out bool clickable) {
 		// Zero padding keeps name order equal to insertion order. For example, "00009" sorts
 		// before "00012", while "9" would sort after "12".
 		item.name = string.Format("{0:00000}", _itemList.Count);
 		
 		// A hidden achievement shows a placeholder title and an empty description.
-		UILabel label = PlatformUI.AddSysLabel(item, lb.hidden ? "?????" : lb.title, 30, UIWidget.Pivot.Left);
+		UILabel label = PlatformUI.AddSysLabel(item, description.hidden ? "?????" : description.title, 30, UIWidget.Pivot.Left);
 		label.transform.SetLocalPositionXY(-127, 26);
 		label.width = 380;
 		label.height = 30;
 		
 		
-		UILabel subTitle = PlatformUI.AddSysLabel(item, lb.hidden ? string.Empty : lb.unachievedDescription, 25, UIWidget.Pivot.Left);
+		UILabel subTitle = PlatformUI.AddSysLabel(item, description.hidden ? string.Empty : description.unachievedDescription, 25, UIWidget.Pivot.Left);
 		subTitle.transform.SetLocalPositionXY(-127, -25);
 		subTitle.width = 380;
 		subTitle.height = 60;
@@ -38,10 +38,10 @@ public class AchievementList : GridContainer<IAchievementDescription> {
 				
 		
 		// Stays empty until Load reports partial progress.
-		var achieve = PlatformUI.AddLabel(item, string.Empty, 1, UIWidget.Pivot.Center);
-		achieve.depth = 11;
-		achieve.transform.SetLocalPositionXY(-190, 0);
-		achieve.gameObject.name = "percent";
+		var percent = PlatformUI.AddLabel(item, string.Empty, 1, UIWidget.Pivot.Center);
+		percent.depth = 11;
+		percent.transform.SetLocalPositionXY(-190, 0);
+		percent.gameObject.name = "percent";
 		
 		var icon = NGUITools.AddWidget<UIFilledSprite>(item);
 		icon.fillDirection = UISprite.FillDirection.Vertical;

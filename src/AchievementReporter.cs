@@ -40,7 +40,7 @@ public class AchievementReporter
 				{
 					// A perfect implies a clear, so the clear achievement is reported too and both
 					// flags are set, even if the clear report above has not returned yet.
-					Social.ReportProgress(achievement.clear, 100.0f, null);//obdate clear
+					Social.ReportProgress(achievement.clear, 100.0f, null);//update clear
 					achievement.record.isClear = true;
 					achievement.record.isPerfect = true;
 					achievement.SaveContext();					
@@ -79,7 +79,7 @@ public class AchievementReporter
 				Debug.Log("ReportScore : " + id + "  Result : " + success.ToString());	
 				if(success)
 				{
-					Social.ReportProgress(package.clear, 100.0f, null);//obdate clear					
+					Social.ReportProgress(package.clear, 100.0f, null);//update clear					
 					package.record.isClear = true;
 					package.record.isPerfect = true;
 					package.SaveContext();					

@@ -155,7 +155,7 @@ public class BGHandler : MonoBehaviour
 	private void OnMsgEndAnimation(TweenEvent data)
 	{
 		// The first element of parms is the obj passed to OnComplete.
-		GameObject obj = ((object [])data.parms)[0] as GameObject;
+		GameObject obj = data.parms[0] as GameObject;
 		obj.SetActive(false);
 
 		// Each finished bar is hidden and immediately replaced, so the bar count stays steady.

@@ -65,9 +65,9 @@ public class LeaderboardList : GridContainer<ILeaderboard> {
 		AddHorizontalSeparator(item);
 		
 		
-		var toolTip = item.AddComponent<UIButtonMessage>();
-		toolTip.target = PlatformUI.Instance.gameObject;
-		toolTip.functionName = "OnLeaderboardOpen";
+		var buttonMessage = item.AddComponent<UIButtonMessage>();
+		buttonMessage.target = PlatformUI.Instance.gameObject;
+		buttonMessage.functionName = "OnLeaderboardOpen";
 		
 		clickable = true;
 	}

@@ -213,7 +213,7 @@ public class LevelRecords
 			// Level names are derived from the index in blocks of 25: index 0 gives "0", index 24
 			// gives "24", index 25 gives "1000", index 27 gives "1002". Saved records are matched
 			// on this name, so changing the block size or formula orphans existing progress.
-			table.name = ((i % 25) + ((int)(i / 25) * 1000)).ToString();
+			table.name = ((i % 25) + ((i / 25) * 1000)).ToString();
 			
 			//find or create
 			LevelRecord record = list.Find(item=>item.name == table.name);

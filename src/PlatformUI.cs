@@ -479,7 +479,7 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
             titleIcon.transform.SetLocalPositionXY(-title.width/2 - 10, -30);
 		},1);
 
-		gameName.text = (string)PriveLio.Platform.Info.appName;
+		gameName.text = PriveLio.Platform.Info.appName;
 
         gameIcon.atlas = userAtlas;
 		gameIcon.spriteName = "appIcon";
@@ -548,18 +548,18 @@ public class PlatformUI : SingletonMonoBehaviour<PlatformUI>
     
     public static GameObject LoadPrefab(string resname, bool instantiate)
 	{
-		GameObject order = Resources.Load(resname, typeof(GameObject)) as GameObject;
+		GameObject prefab = Resources.Load(resname, typeof(GameObject)) as GameObject;
 		if (instantiate)
 		{
-			return UnityEngine.Object.Instantiate(order, Vector3.zero, Quaternion.identity) as GameObject;        
+			return UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;        
 		}
-		return order;
+		return prefab;
 	}
 	
 	public static UILabel AddSysLabel(GameObject parent, string text, int fontSize = 25, UIWidget.Pivot piv = UIWidget.Pivot.Left)
 	{
 		// Font size is scaled against 25 as the base size: 25 gives 0.7, and 50 gives 1.4.
-		return AddLabel(parent, text, (float)fontSize/25f * 0.7f, piv);
+		return AddLabel(parent, text, fontSize/25f * 0.7f, piv);
 	}
 	
 	public static UILabel AddLabel(GameObject parent, string text, float scale = 0.7f, UIWidget.Pivot piv = UIWidget.Pivot.Left)

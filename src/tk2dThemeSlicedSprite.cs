@@ -14,17 +14,16 @@ public class tk2dThemeSlicedSprite : tk2dSlicedSprite
 	/// </summary>
 	public override void Build() 
     {
-        Change();
+        ThemedSpriteName();
         base.Build();
 	}
 
     public void ChangeTheme()
     {
-        string newName = Change();
-        spriteName = newName;
+        spriteName = ThemedSpriteName();
     }
 
-    string Change()
+    string ThemedSpriteName()
     {
         // Strips "_black", then adds it back only under the "black" theme when the collection
         // holds that sprite. So "btn_black" in a light theme becomes "btn".
@@ -42,7 +41,7 @@ public class tk2dThemeSlicedSprite : tk2dSlicedSprite
     protected override void UpdateMaterial()
     {
         // 设置Sprite的Name
-        string newName = Change();
+        string newName = ThemedSpriteName();
         if(spriteName == newName)
         {
             // The name already matches the theme, so the base sets the material and the collider is refreshed.

@@ -59,7 +59,7 @@ public static class Scene {
 	#region Scenes
 
 	public static void ChangeTo(string sceneName) {
-		ChangeTo(sceneName, (object)null);
+		ChangeTo(sceneName, null);
 	}
 
 	public static void ChangeTo(string sceneName, object param) {

@@ -5,15 +5,15 @@ using UnityEngine;
 /// </summary>
 public class tk2dThemeSprite : tk2dSprite {
 	public override void Build() {
-		Change();
+		ThemedSpriteName();
 		base.Build();
 	}
 
 	public void ChangeTheme() {
-		spriteName = Change();
+		spriteName = ThemedSpriteName();
 	}
 
-	string Change() {
+	string ThemedSpriteName() {
 		string newName = spriteName.Replace("_black", string.Empty);
 		if (ChangeThemeCtrl.currentTheme == "black"
 			&& !string.IsNullOrEmpty(newName) && Collection.GetSpriteIdByName(newName + "_black", -1) >= 0)
@@ -22,7 +22,7 @@ public class tk2dThemeSprite : tk2dSprite {
 	}
 
 	protected override void UpdateMaterial() {
-		string newName = Change();
+		string newName = ThemedSpriteName();
 		if (spriteName == newName) {
 			base.UpdateMaterial();
 			UpdateCollider();

@@ -175,15 +175,15 @@ public static class AnimationExt {
 
     public static void Activate( TweenEvent data ) {
         // The component is taken from the first OnStart/OnComplete parameter.
-        Component component = ((object[])data.parms)[0] as Component;
+        Component component = data.parms[0] as Component;
         if (component.renderer != null) {
             component.renderer.enabled = true;
         }
         if (component.gameObject.activeSelf == false) component.gameObject.SetActive(true);
     }
     public static void Deactivate(TweenEvent data) {
-        Component component = ((object[])data.parms)[0] as Component;
-        bool autoDestruct = (bool)((object[])data.parms)[1];
+        Component component = data.parms[0] as Component;
+        bool autoDestruct = (bool)data.parms[1];
         if (autoDestruct)   UnityEngine.Object.Destroy(component.gameObject);
         else                component.gameObject.SetActive(false);
     }

@@ -9,7 +9,7 @@ namespace PriveLio {
 	/// </summary>
 	public static class Platform {
 		public class PlatformInfo {
-			public object appName;
+			public string appName;
 			/// <summary>When the game was started before this start (this start when there was none).</summary>
 			public DateTime lastPlayed;
 		}
