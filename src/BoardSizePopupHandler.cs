@@ -31,12 +31,12 @@ public class BoardSizePopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 			if (DataContainer<Data.Root>.Data.currentTimeAttackPackage.num == i)
 			{
 				btnBoards[i].transform.Find("icon").GetComponent<tk2dSprite>().gameObject.renderer.enabled=true;
-				btnBoards[i].gameObject.renderer.enabled=true;
+				btnBoards[i].renderer.enabled=true;
 			}
 			else
 			{
 				btnBoards[i].transform.Find("icon").GetComponent<tk2dSprite>().gameObject.renderer.enabled=false;
-				btnBoards[i].gameObject.renderer.enabled=false;
+				btnBoards[i].renderer.enabled=false;
 			}
 		}
 

@@ -130,7 +130,7 @@ public class ClearPopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 
 		// Bonus popups are every 30th level of a bonus package, as num is 0-based: num 29 is level
 		// 30.
-		isBonusPopup = package.name.Contains("bonus") && (level.num + 1) % 30 == 0;
+		isBonusPopup = package.name.Contains("bonus") && (level.num + 1) % LevelSceneHandler.STAGES_PER_PAGE == 0;
 	}
 
 	public void OnEnterPopup(object param)
@@ -142,7 +142,7 @@ public class ClearPopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 			int[] starInfo = param as int[];
 			starCount = starInfo[0];
 			moveCount = starInfo[1];
-			isNewHighRecord = starInfo[2] == 1? true:false;
+			isNewHighRecord = starInfo[2] == 1;
 		}
 
 		SetPopupUI();
@@ -272,7 +272,7 @@ public class ClearPopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 			bounds = new Rect(-4.75f, -7.5f, 9.5f, 13f);
 
 			// Bonus level 30 maps to page 0, level 60 to page 1, and so on.
-			string pageName = package.levelTables.pages[(level.num+1)/30-1].title;
+			string pageName = package.levelTables.pages[(level.num+1)/LevelSceneHandler.STAGES_PER_PAGE-1].title;
 			F.ui.moveStore.self.SetActive(true);
 			F.ui.moveStore.text.text = "Get more " + pageName;
 
@@ -302,7 +302,7 @@ public class ClearPopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 		Data.Level level = DataContainer<Data.Root>.Data.currentLevel;
 		Data.Package package = DataContainer<Data.Root>.Data.currentPackage;
 
-		string pageTitle = package.levelTables.pages[(level.num+1)/30-1].title;
+		string pageTitle = package.levelTables.pages[(level.num+1)/LevelSceneHandler.STAGES_PER_PAGE-1].title;
 
 		string gameAppKey = string.Empty;
 
@@ -343,7 +343,7 @@ public class ClearPopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 		Data.Level level = DataContainer<Data.Root>.Data.currentLevel;
 		Data.Package package = DataContainer<Data.Root>.Data.currentPackage;
 
-		string pageTitle = package.levelTables.pages[(level.num+1)/30-1].title;
+		string pageTitle = package.levelTables.pages[(level.num+1)/LevelSceneHandler.STAGES_PER_PAGE-1].title;
 
 		string gameAppName = string.Empty;
 
@@ -492,7 +492,7 @@ public class ClearPopupHandler : MonoBehaviour,IHandlerBase, IPopupWnd
 
 	void PlayStarParticle(TweenEvent data)
 	{
-		GameObject star = ((object[])data.parms)[0] as GameObject;
+		GameObject star = data.parms[0] as GameObject;
 
 		// The star is made visible only when its tween starts, so unearned stars stay hidden.
 		star.renderer.enabled = true;

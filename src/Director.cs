@@ -54,9 +54,7 @@ public class Director : MonoBehaviour {
 		}
 			
 
-		bool bIsOn = DataContainer<Data.Root>.Data.options.record.sfx;
-		float volume = bIsOn ? 1f : 0f;
-		AudioListener.volume = volume;
+		AudioListener.volume = DataContainer<Data.Root>.Data.options.record.sfx ? 1f : 0f;
 
 		if (PriveLio.Wallet.GetItemCount("AdFree") > 0) {
 			Debug.Log("Buy AdFree");

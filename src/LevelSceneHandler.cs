@@ -8,7 +8,7 @@ using Data;
 /// </summary>
 public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 {
-	const int STAGES_PER_PAGE = 30;
+	public const int STAGES_PER_PAGE = 30;
 
 	[SerializeField, HideInInspector]
 	GameObject itemRoot;

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using PriveLio;
 using PriveLio.Diagnostics;
-using Context = PriveLio.Store;
+using Store = PriveLio.Store;
 
 /// <summary>
 /// Store screen for the current premium set: unlock button, two hint bundles, then that set's
@@ -87,8 +87,8 @@ public class MorePackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 		// Only the last character of the set id is read, so "set3" shows "Premium Package 3". A
 		// non-digit last character throws FormatException.
-		int currentPackage = Convert.ToInt32(DataContainer<Data.Root>.Data.currentPackageSetId.Substring(DataContainer<Data.Root>.Data.currentPackageSetId.Length-1,1));
-		scroll_items_unLockPackage_packageName.text = "Premium Package " + currentPackage;
+		int packageSetNumber = Convert.ToInt32(DataContainer<Data.Root>.Data.currentPackageSetId.Substring(DataContainer<Data.Root>.Data.currentPackageSetId.Length-1,1));
+		scroll_items_unLockPackage_packageName.text = "Premium Package " + packageSetNumber;
 		scroll_items_unLockPackage_packageName.Commit();
 
 		unLockPackage.transform.localPosition = pos;
@@ -176,7 +176,7 @@ public class MorePackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			Scene.ChangeTo("LevelScene");
 		}
 		else if( package.data.iapNew != null && package.data.iapNew.Length > 0 && !isPurchased && package.data.name.Contains(Data.Const.iapMorePackage)){
-			ShopItem shopItem = Context.UncleBill.GetShopItemByID( package.data.iapNew );
+			ShopItem shopItem = Store.UncleBill.GetShopItemByID( package.data.iapNew );
 			// The scene stays blocked until the store callback runs, and it is released on success
 			// and failure alike.
 			Scene.BlockWithMsg("Loading");
@@ -194,7 +194,7 @@ public class MorePackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	void OnClick_scroll_items_5hints_btnBuy()
 	{
 		Sound.Play ("sfx3-btn-next");
-		ShopItem shopItem = Context.UncleBill.GetShopItemByID( "tier1" );
+		ShopItem shopItem = Store.UncleBill.GetShopItemByID( "tier1" );
 
 		Scene.BlockWithMsg("Loading");
 		Scene.Lock( );
@@ -208,7 +208,7 @@ public class MorePackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	void OnClick_scroll_items_unLockPackage_btnBuy()
 	{
 		Sound.Play ("sfx3-btn-next");
-		ShopItem shopItem = Context.UncleBill.GetShopItemByID( iapPackage );
+		ShopItem shopItem = Store.UncleBill.GetShopItemByID( iapPackage );
 		Scene.BlockWithMsg("Loading");
 		Scene.Lock( );
 		StoreService.ProcessBuyItem( shopItem, delegate(bool success){
@@ -223,7 +223,7 @@ public class MorePackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	void OnClick_scroll_items_27hints_btnBuy()
 	{
 		Sound.Play ("sfx3-btn-next");
-		ShopItem shopItem = Context.UncleBill.GetShopItemByID( "tier5" );
+		ShopItem shopItem = Store.UncleBill.GetShopItemByID( "tier5" );
 
 		Scene.BlockWithMsg("Loading");
 		Scene.Lock( );

@@ -10,15 +10,15 @@ public class MorePackagesWidgetHandler : MonoBehaviour, IHandlerBase, IWidget
 	{
 		data = _data;		
 
-		purchased.gameObject.SetActive(isPurchased ? true : false);
-		arrow.gameObject.SetActive(isPurchased ? false : true);
+		purchased.gameObject.SetActive(isPurchased);
+		arrow.gameObject.SetActive(!isPurchased);
 
 		DoDataExchange();
 	}
 
 	public void DoDataExchange()
 	{
-		Transform trRoot = Scene.FindSceneRoot(transform.parent.gameObject).GetComponent<Transform>();	
+		Transform trRoot = Scene.FindSceneRoot(transform.parent.gameObject).transform;	
 	 	// The button is pointed at the camera under this widget's scene root, so taps are
 	 	// hit-tested with that camera.
 	 	gameObject.GetComponent<tk2dButton>().viewCamera =	trRoot.GetComponentInChildren<Camera>();
@@ -26,8 +26,8 @@ public class MorePackagesWidgetHandler : MonoBehaviour, IHandlerBase, IWidget
 		// Only the last character of packageSetId is used, so it must be a single digit: "set3"
 		// gives 3. A two-digit suffix keeps only its final digit, and a non-digit makes Convert
 		// throw.
-		int stringID = Convert.ToInt32(data.packageSetId.Substring(data.packageSetId.Length - 1, 1));
-		TextMorePackages.text = "More Packages " + stringID ;
+		int packageSetNumber = Convert.ToInt32(data.packageSetId.Substring(data.packageSetId.Length - 1, 1));
+		TextMorePackages.text = "More Packages " + packageSetNumber ;
 		TextMorePackages.Commit();
 
 	}

@@ -27,7 +27,7 @@ public class ObjectiveSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		Data.Package[] packages = DataContainer<Data.Root>.Data.packageTables.packages;
 
 		int maxCount = 0;
-		int purCount = 0;
+		int perfectCount = 0;
 
 		Vector3 pos = new Vector3(0, 6, 0);
 		for (int i = 0; i < packages.Length; ++i) {
@@ -36,7 +36,7 @@ public class ObjectiveSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 				continue;
 			maxCount++;
 			if (Data.LevelTablesExtensions.IsPerfect (packages [i].levelTables))
-				purCount++;
+				perfectCount++;
 
 			ObjectiveWidgetHandler widget = Widget.Create<ObjectiveWidgetHandler>();
 			widget.transform.parent = scrollView.itemRoot.transform;
@@ -52,7 +52,7 @@ public class ObjectiveSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			scrollView.items.Add(widget.gameObject);
 		}
 
-		scroll_items_Title_textObjective.text = purCount+" of "+maxCount;
+		scroll_items_Title_textObjective.text = perfectCount+" of "+maxCount;
 		scroll_items_Title_textObjective.Commit ();
 			
 

@@ -85,7 +85,7 @@ public class PackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			var widget = Widget.Create<MorePackagesWidgetHandler>();
 			widget.transform.parent = scrollView.itemRoot.transform;
 			widget.transform.localPosition = position;
-			var hasPackage = PriveLio.Wallet.GetItemCount(packageTable[i].packageSetId) > 0 ? true : false;
+			var hasPackage = PriveLio.Wallet.GetItemCount(packageTable[i].packageSetId) > 0;
 			widget.SetData(packageTable[i], hasPackage);
 			moreWidgets.Add(widget);
 			position.y -= 2.15f;
@@ -107,7 +107,7 @@ public class PackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		
 		// Walks from the end, keeping the last remaining snap point and every fifth one before it,
 		// and always index 0. For 12 entries this keeps 11, 6, 1 and 0.
-		int midx = 0;
+		int count = 0;
 		for(int i = scrollView.items.Count -1;i >= 0; --i)
 		{
 			if(i == 0)
@@ -115,11 +115,11 @@ public class PackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 				break;
 			}
 			
-			if(midx % 5 != 0)
+			if(count % 5 != 0)
 			{
 				scrollView.items.RemoveAt(i);
 			}
-			midx++;
+			count++;
 		}
 		
 		scrollView.SetScrollIndex(DataContainer<Root>.Data.packageTables.record.page,0);
@@ -197,13 +197,13 @@ public class PackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		
 		var camera = this.GetComponentInChildren<Camera>();
 		
-		var hit = camera.ScreenToWorldPoint(Input.mousePosition);
+		var origin = camera.ScreenToWorldPoint(Input.mousePosition);
 		
 		// The ray starts one unit before the list's z and points along +z, so it reaches the
 		// list's buttons.
-		hit.z = scroll.transform.position.z - 1;
+		origin.z = scroll.transform.position.z - 1;
 		
-		var ray = new Ray(hit, Vector3.forward);
+		var ray = new Ray(origin, Vector3.forward);
 					
 		var button = tk2dButton.HitTest(ray);
 		if(null != button && button.enabled)

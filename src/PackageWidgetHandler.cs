@@ -64,13 +64,13 @@ public class PackageWidgetHandler : MonoBehaviour, IHandlerBase, IWidget {
 		{
 			// The lock and the arrow are exclusive; only their renderers are switched, so the
 			// objects stay active.
-			formimgLock.gameObject.renderer.enabled = false;
-			formimgArrow.gameObject.renderer.enabled = true;
+			formimgLock.renderer.enabled = false;
+			formimgArrow.renderer.enabled = true;
 		}
 		else
 		{
-			formimgLock.gameObject.renderer.enabled = true;
-			formimgArrow.gameObject.renderer.enabled = false;	
+			formimgLock.renderer.enabled = true;
+			formimgArrow.renderer.enabled = false;	
 		}
 		//	===============================================================
 		#endregion
@@ -97,11 +97,11 @@ public class PackageWidgetHandler : MonoBehaviour, IHandlerBase, IWidget {
 		icon.color = col;
 
 
-		var sceneRoot = Scene.FindSceneRoot(transform.parent.gameObject).GetComponent<Transform>();
+		var sceneRoot = Scene.FindSceneRoot(transform.parent.gameObject).transform;
 
 		// The button hit-tests through the first camera under the scene root, so the item must
 		// already be parented inside a scene.
-		transform.gameObject.GetComponent<tk2dButton>().viewCamera = sceneRoot.GetComponentInChildren<Camera>();
+		GetComponent<tk2dButton>().viewCamera = sceneRoot.GetComponentInChildren<Camera>();
 		description.text = data.description;
 		description.Commit();
 		// ---------------------------------------------
@@ -168,13 +168,13 @@ public class PackageWidgetHandler : MonoBehaviour, IHandlerBase, IWidget {
 	// ---------------------------------------------
 	#region Function
 	
-	string GetTitle(string names){
+	string GetTitle(string packageName){
 		// Returns the leading digits, as in "12abc" gives "12"; with no leading digit it returns
 		// the first character, as in "Easy" gives "E"; an empty name gives an empty string.
 		string resultString = string.Empty;
 		string resultString2 = string.Empty;
 		
-		foreach (char c in names){
+		foreach (char c in packageName){
 			if (char.IsDigit(c)){
 				resultString += c;
 			}else{

@@ -182,7 +182,7 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 	/// The level argument is not used; the deferred load always uses DataContainer currentLevel, so
 	/// callers must set that first.
 	/// </summary>
-	public void LoadLevel(Data.Level levelNum, float time = 0)
+	public void LoadLevel(Data.Level level, float time = 0)
 	{
 		Invoke("LoadLevel", time);		
 	}
@@ -200,19 +200,19 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 		
 		// Next is enabled only when this is not the last level and it has a best result, or for
 		// any non-last level of a bonus package.
-		bool checkReset = level.num != (package.levelTables.levels.Length - 1) && level.record.best > 0;
+		bool checkNext = level.num != (package.levelTables.levels.Length - 1) && level.record.best > 0;
 		if(package.name.Contains("bonus") && level.num != (package.levelTables.levels.Length - 1))
 		{
-			checkReset = true;
+			checkNext = true;
 		}
 
 		bool checkPrev = level.num != 0;
 		
 		Color color = new Color(1, 1, 1, 1);
-		F.bottomMenu.btnNextLevel.enabled = checkReset;
-		color.a = checkReset ? 1f: 0.3f;
+		F.bottomMenu.btnNextLevel.enabled = checkNext;
+		color.a = checkNext ? 1f: 0.3f;
 		F.bottomMenu.btnNextLevel.color = color;
-		F.bottomMenu.btnNextLevel.gameObject.GetComponent<tk2dUIItem>().enabled = checkReset;
+		F.bottomMenu.btnNextLevel.gameObject.GetComponent<tk2dUIItem>().enabled = checkNext;
 		
 		F.bottomMenu.btnPrevLevel.enabled = checkPrev;
 		color.a = checkPrev ? 1f: 0.3f;
@@ -220,10 +220,10 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 		F.bottomMenu.btnPrevLevel.gameObject.GetComponent<tk2dUIItem>().enabled = checkPrev;
 
 		// Levels are paged 30 at a time, e.g. level num 65 is on page 2.
-		int record = level.num / 30;
+		int page = level.num / LevelSceneHandler.STAGES_PER_PAGE;
 		
-		if(package.record.page != record)
-			package.record.page = record;
+		if(package.record.page != page)
+			package.record.page = page;
 		
 		Refresh();
 	}
@@ -253,8 +253,7 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 		
 		int covered = System.Convert.ToInt32(_puzzleCtrl.CalcPipeRate());
 		
-		string text = string.Format("Covered: {0}%", covered);
-		puzzleCtrl.text.covered.fillrate.text = text;
+		puzzleCtrl.text.covered.fillrate.text = string.Format("Covered: {0}%", covered);
 		// Color takes 0 to 1 components, so an alpha of 255 is clamped to fully opaque.
 		puzzleCtrl.text.covered.fillrate.color = ChangeThemeCtrl.currentTheme == "black" ? Color.white : new Color(145/255.0f, 145/255.0f, 145/255.0f, 255);
 	}
@@ -315,7 +314,7 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 		}
 
 		int starCount = level.CountStar(_puzzleCtrl.moveCount);
-		bool ischange = false;
+		bool isNewHighRecord = false;
 
 		int nowLv = level.num;
 		if(nowLv >= 0 && nowLv < package.levelTables.levels.Length)
@@ -336,7 +335,7 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 				level.record.best = _puzzleCtrl.moveCount;
 				level.SaveContext();
 				
-				ischange = true;
+				isNewHighRecord = true;
 			}
 
 		}
@@ -356,7 +355,7 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 			DataContainer<Root>.Data.currentPackage.SaveContext();
 		}
 
-		int[] param = new int[]{starCount, _puzzleCtrl.moveCount, ischange ? 1:0};
+		int[] param = new int[]{starCount, _puzzleCtrl.moveCount, isNewHighRecord ? 1:0};
 		
 		Scene.ShowPopup("ClearPopup", param, OnCloseClearPopup);
 		AchievementProcess();

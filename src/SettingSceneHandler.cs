@@ -107,11 +107,9 @@ public class SettingSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		Sound.Play("sfx3-btn-next");
 
 		// Flip the stored flag: true becomes false and false becomes true.
-		bool bIsOn = DataContainer<Data.Root>.Data.options.record.sfx ? false : true ;
+		bool bIsOn = !DataContainer<Data.Root>.Data.options.record.sfx;
 		// The listener volume is all-or-nothing, so muting also stops sounds already playing.
-		float fVolume = bIsOn ? 1f : 0f;
-
-		AudioListener.volume = fVolume;
+		AudioListener.volume = bIsOn ? 1f : 0f;
 		DataContainer<Data.Root>.Data.options.record.sfx = bIsOn;
 		// Saved at once so the choice survives a restart; Director applies the same volume at
 		// start-up.
@@ -176,9 +174,9 @@ public class SettingSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		// Each switch needs child objects named "on" and "off"; if either is missing, Find returns
 		// null and the next line throws.
 		Transform trBtn = Form_btn_Sound_btnSound.transform.Find("on");
-		trBtn.renderer.enabled = bSound ? true : false;
+		trBtn.renderer.enabled = bSound;
 		trBtn = Form_btn_Sound_btnSound.transform.Find("off");
-		trBtn.renderer.enabled = bSound ? false : true;
+		trBtn.renderer.enabled = !bSound;
 
 
 		// label
@@ -186,9 +184,9 @@ public class SettingSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		Form_btn_Labels_btnLabel.spriteName = bLabel ? "bg_switch_on" : "bg_switch_off" ;
 		
 		trBtn = Form_btn_Labels_btnLabel.transform.Find("on");
-		trBtn.renderer.enabled = bLabel ? true : false;
+		trBtn.renderer.enabled = bLabel;
 		trBtn = Form_btn_Labels_btnLabel.transform.Find("off");
-		trBtn.renderer.enabled = bLabel ? false : true;
+		trBtn.renderer.enabled = !bLabel;
 
         RefreshCheck();
 	}

@@ -93,16 +93,16 @@ public class StageWidgetHandler : MonoBehaviour, IHandlerBase, IWidget {
 		// ---------------------------------------------
 		if (data.num == 0)
 		{
-			formlockedObj.gameObject.renderer.enabled = false;
+			formlockedObj.renderer.enabled = false;
 			textLevel.gameObject.renderer.enabled = true;
 		}
 		else
 		{	
-			formlockedObj.gameObject.renderer.enabled = data.record.locked;
+			formlockedObj.renderer.enabled = data.record.locked;
 			textLevel.gameObject.renderer.enabled = !data.record.locked;
 		}
 	
-		formiconObj.gameObject.renderer.enabled = true;
+		formiconObj.renderer.enabled = true;
 		// ---------------------------------------------
 		#endregion
 
@@ -140,10 +140,10 @@ public class StageWidgetHandler : MonoBehaviour, IHandlerBase, IWidget {
 			// them are filled.
 			for (int i = 0; i < Const.MAX_STAR_COUNT; i++) {
 				if (i < countStar) {
-					stars[i].transform.GetComponent<tk2dSprite>().spriteName = "icon_star_filled";
+					stars[i].GetComponent<tk2dSprite>().spriteName = "icon_star_filled";
 				}
 				else {
-					stars[i].transform.GetComponent<tk2dSprite>().spriteName = "icon_star_blank";
+					stars[i].GetComponent<tk2dSprite>().spriteName = "icon_star_blank";
 				}
 			}
 		} else {
@@ -157,7 +157,7 @@ public class StageWidgetHandler : MonoBehaviour, IHandlerBase, IWidget {
 					formiconObj.GetComponent<tk2dBaseSprite>().spriteName = "bg_level_ing";
 					}  else {
 					// A locked level other than the first has its box hidden altogether.
-					formiconObj.gameObject.renderer.enabled = false;
+					formiconObj.renderer.enabled = false;
 				}
 			} 	else {
 				//	Locked가 풀려있는 경우
@@ -178,7 +178,7 @@ public class StageWidgetHandler : MonoBehaviour, IHandlerBase, IWidget {
 		// ---------------------------------------------
 		#region 터치 바운드
 		// ---------------------------------------------
-		var sceneRoot = Scene.FindSceneRoot(transform.parent.gameObject).GetComponent<Transform>();
+		var sceneRoot = Scene.FindSceneRoot(transform.parent.gameObject).transform;
 
 		gameObject.GetComponent<tk2dButton>().viewCamera = sceneRoot.GetComponentInChildren<Camera>();
 		// ---------------------------------------------

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using PriveLio;
-using Context = PriveLio.Store;
+using Store = PriveLio.Store;
 
 /// <summary>
 /// Store popup that shows the current hint count and starts hint-pack purchases.
@@ -92,7 +92,7 @@ public class StorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 		if (null == info)
 			return;
 
-		ShopItem item = Context.UncleBill.GetShopItemByID(info.shopId);
+		ShopItem item = Store.UncleBill.GetShopItemByID(info.shopId);
 	
 		// Blocks input on the popup camera until the store callback runs; the callback must always
 		// unblock, whether it succeeds or fails.

@@ -82,19 +82,19 @@ public class TimeAttackPlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScen
 
 		// The float is truncated toward zero, so the title reads 00:00:00 for the last fraction of
 		// a second; e.g. 3725.6 seconds shows 01:02:05.
-		float lefttime = timeOverTick-Time.time;
-		int temp = (int)lefttime;
+		float leftTime = timeOverTick-Time.time;
+		int seconds = (int)leftTime;
 		string timeMsg = string.Format("{0:D2}:{1:D2}:{2:D2}",
-				temp/(60*60),
-				temp/60%60,
-				temp%60
+				seconds/(60*60),
+				seconds/60%60,
+				seconds%60
 		);
 		Scene.SendMessage<TopMenuOverlayHandler>("SetTitle", timeMsg);
 
 
 		// timeOverTick is set to 0 once the game ends, so this guard stops GameOver from firing
 		// again while the popup is open.
-		if(lefttime<0&&timeOverTick!=0)
+		if(leftTime<0&&timeOverTick!=0)
 			GameOver();
 	}
 
