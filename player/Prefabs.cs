@@ -25,7 +25,7 @@ public static class Prefabs
 	// Arrays and lists: as many elements as the code indexes.
 	static readonly Dictionary<string, int> counts = new Dictionary<string, int> {
 		{ "Cell.pathSprites", 4 }, { "Cell.bendSprites", 4 }, { "WindMill.listSprite", 4 },
-		{ "ClearPopupHandler.stars", 3 }, { "StageWidgetHandler.stars", 3 },
+		{ "ClearPopupHandler.stars", Data.Const.MAX_STAR_COUNT }, { "StageWidgetHandler.stars", Data.Const.MAX_STAR_COUNT },
 		{ "TimeAttackSceneHandler.timeAttackRecordCtrls", 3 },
 	};
 
@@ -156,7 +156,7 @@ public static class Prefabs
 						if (et == typeof(GameObject)) Add<tk2dSprite>((GameObject)item);
 						items.SetValue(item, i);
 					}
-					f.SetValue(obj, ft.IsArray ? (object)items : Activator.CreateInstance(ft, items));
+					f.SetValue(obj, ft.IsArray ? items : Activator.CreateInstance(ft, items));
 				} else if (typeof(UnityEngine.Object).IsAssignableFrom(ft)) {
 					var v = Make(Child(host, name), ft, cam);
 					if (v != null) f.SetValue(obj, v);

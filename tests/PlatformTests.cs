@@ -88,7 +88,7 @@ public class PlatformTests
 		return lb.scores.Length > 0 ? lb.scores[0].value : -1;
 	}
 
-	// Job 12's data: after sign-in the reported star totals show per time scope (an older, higher
+	// The platform's data: after sign-in the reported star totals show per time scope (an older, higher
 	// score counts only for all time) and stay after a restart; a cleared and perfect pack reports
 	// its achievements, the levels of two packs the global one, and its record is marked once the platform confirms.
 	[Fact]

@@ -81,8 +81,7 @@ namespace UnityEngine
 			foreach (var mb in behaviours.ToArray())
 				if (!mb.started && Runs(mb)) {
 					mb.started = true;
-					var ret = Call(mb, "Start");
-					var routine = ret as IEnumerator;
+					var routine = Call(mb, "Start") as IEnumerator;
 					if (routine != null) StartCoroutine(mb, routine);
 				}
 			foreach (var mb in behaviours.ToArray())

@@ -12,15 +12,15 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One short test a job of DESIGN.md: each starts where the player starts it (the Director, or a scene
-/// of the player's) and drives the game with the player's own commands.
+/// One short test for each of the game's features: each starts where the player starts it (the Director,
+/// or a scene of the player's) and drives the game with the player's own commands.
 /// </summary>
-public class JobTests : IDisposable
+public class FeatureTests : IDisposable
 {
 	List<string> lines;
 	Session session;
 
-	/// <summary>No job may end with an exception thrown in the game's callbacks.</summary>
+	/// <summary>No test may end with an exception thrown in the game's callbacks.</summary>
 	public void Dispose()
 	{
 		Assert.Empty(Engine.exceptions);
@@ -99,7 +99,7 @@ public class JobTests : IDisposable
 		return go != null && go.activeInHierarchy;
 	}
 
-	#region 1 start
+	#region start
 	[Fact]
 	public void Start_FirstOpensTutorial_LaterOpensIntro_WithSavedSoundAndBannerRule()
 	{
@@ -122,7 +122,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 2 tutorial
+	#region tutorial
 	[Fact]
 	public void Tutorial_TwoPracticeLevelsInAPopup_ThenIntro_AndTheFlagIsSaved()
 	{
@@ -142,7 +142,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 3 packs
+	#region packs
 	[Fact]
 	public void Packs_ListFreePacksAndMorePackages_TipOnFirstVisit_APackOpensItsLevels()
 	{
@@ -171,7 +171,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 4 levels
+	#region levels
 	[Fact]
 	public void Levels_ShowLockedAndOpenLevelsWithStars_OnlyAnOpenLevelStartsPlay()
 	{
@@ -200,7 +200,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 5 play
+	#region play
 	[Fact]
 	public void Play_AFullBoardClears_SavesTheBest_OpensTheNextLevel_AddsStars()
 	{
@@ -293,7 +293,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 6 hints
+	#region hints
 	[Fact]
 	public void Hints_CountShown_AHintDrawsAFlowAndSpendsOne_NoneLeadsToTheStore()
 	{
@@ -315,7 +315,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 7 store and more packages
+	#region store and more packages
 	[Fact]
 	public void Store_AndMorePackages_UnpaidPurchasesUnblockAndGiveNothing_OwnedSetsOpenTheirPacks()
 	{
@@ -344,7 +344,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 8 time attack
+	#region time attack
 	[Fact]
 	public void TimeAttack_SizeSaved_TipOnce_ClearsCounted_ResultWithSavedBest()
 	{
@@ -369,7 +369,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 9 settings
+	#region settings
 	[Fact]
 	public void Settings_SoundLabelsTheme_Restore_ResetOnlyAfterYes()
 	{
@@ -418,7 +418,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 10 about
+	#region about
 	[Fact]
 	public void About_TitleAndVersion_Review_Mail_HowToPlay()
 	{
@@ -439,7 +439,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 11 objective
+	#region objective
 	[Fact]
 	public void Objective_ShowsEachPacksStateAndThePerfectCount()
 	{
@@ -453,7 +453,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 12 leaderboards and achievements
+	#region leaderboards and achievements
 	[Fact]
 	public void Platform_LeaderboardShowsTheReportedStars_AchievementsTheirProgress()
 	{
@@ -485,7 +485,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 13 notice popup
+	#region notice popup
 	const string Page = "<div id='popup_name' popup_name='notice'></div><div id='date' date='20140101'></div>"
 		+ "<div id='tabcnt' tabcnt='2'></div><div category='tab' tab='tab1'>News</div><div category='tab' tab='tab2'>Events</div>"
 		+ "<div id='tab1' style='display:block'>one</div><div id='tab2' style='display:none'>two</div>"
@@ -549,7 +549,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 14 back key
+	#region back key
 	[Fact]
 	public void BackKey_ClosesThePopup_GoesBack_AsksBeforeQuittingAtTheIntro()
 	{
@@ -571,7 +571,7 @@ public class JobTests : IDisposable
 	}
 	#endregion
 
-	#region 15 background, coins, hints, banners
+	#region background, coins, hints, banners
 	[Fact]
 	public void Background_BarsMove_CoinAndHintCountsFollowTheWallet_BannersShowAMessage()
 	{
